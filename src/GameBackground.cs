@@ -226,7 +226,7 @@ namespace LorleVan
             {
                 if (elevator.RemainingCapacity() > 0)
                 {
-                    if (elevator.Direction == Elevator.ElevatorDirection.Up)
+                    if (elevator.Direction == ElevatorDirection.Up)
                     {
                         // boxList is kept sorted by y ascending, so this picks the lowest box at
                         // or above the elevator that still holds money.
@@ -295,7 +295,7 @@ namespace LorleVan
                         elevator.SetWorkingFlag(true);
                         SwitchToStore();
                     }
-                    else if (elevator.Direction == Elevator.ElevatorDirection.Up)
+                    else if (elevator.Direction == ElevatorDirection.Up)
                     {
                         elevator.ChangeDirection();
                     }
@@ -432,7 +432,7 @@ namespace LorleVan
             // The sender must be a waiter with a non-empty queue. The front customer is the one
             // served.
             BackgroundCommentEvent ie = (BackgroundCommentEvent)e;
-            if (ie.EventType == BackgroundEventType.TakeCashFinished)
+            if (ie.EventType == BackgroundEventType.CustomerGotPrice)
             {
                 Waiter waiter = (Waiter)sender;
                 List<Customer> customers = customerList[waiter];
@@ -529,7 +529,7 @@ namespace LorleVan
         {
             CustomerEvent ie = (CustomerEvent)e;
             Customer customer = (Customer)sender;
-            if (ie.EventType == CustomerEvent.CustomerEventType.MoveFinished)
+            if (ie.EventType == CustomerEvent.CustomerEventType.Ready)
             {
                 // Reaching its spot starts the customer's order with its assigned waiter.
                 StartCoroutine(PlayOrderCo(waiterList[customer.WaiterIndex], customer));
@@ -543,7 +543,7 @@ namespace LorleVan
         private void OnObjectReady(object sender, GameEventArgs e)
         {
             ObjectReadyEvent ie = (ObjectReadyEvent)e;
-            if ((int)ie.Type == (int)ObjectReadyEvent.ObjectType.BurgerBox)
+            if ((int)ie.Type == (int)ObjectReadyEvent.ObjectType.Box)
             {
                 BurgerBox box = (BurgerBox)sender;
                 bool locked = GameEntry.PersistentData.BurgerLocked(box.DRBurger.BurgerType);

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using LorleVan;
 using GameFramework;
 using GameFramework.DataTable;
-using ZaldaLix.StoryMom.Basic;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

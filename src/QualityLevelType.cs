@@ -5,6 +5,7 @@ namespace LorleVan
     /// </summary>
     public enum QualityLevelType
     {
+        VeryLow = -1,
         /// <summary>
         /// 最差
         /// </summary>
