@@ -30,6 +30,10 @@ namespace LorleVan
         [SerializeField] private Slider EarningSlider;
         [SerializeField] private Text EarningFacText;
         [SerializeField] private Text EarningText;
+        [SerializeField] private Button ShopButton;
+        [SerializeField] private Button TaskButton;
+        [SerializeField] private Button SettingButton;
+        [SerializeField] private Button SwitchSceneButton;
         BigInteger startCoinCnt;
         private DateTime EarningCounterDownTime;
         Coroutine earningCoroutine;
@@ -73,6 +77,23 @@ namespace LorleVan
             AdEarningButton.onClick.AddListener(() =>
             {
                 GameEntry.UI.OpenUIForm(UIFormId.AdEarningForm);
+            });
+            OpenOnClick(ShopButton, UIFormId.ShopForm);
+            OpenOnClick(TaskButton, UIFormId.TaskForm);
+            OpenOnClick(SettingButton, UIFormId.SettingForm);
+            OpenOnClick(SwitchSceneButton, UIFormId.SwitchScene);
+        }
+
+        /// <summary>
+        /// A menu button opens its form.
+        /// </summary>
+        private void OpenOnClick(Button button, UIFormId formId)
+        {
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(() =>
+            {
+                SoundExtension.PlaySound(GameEntry.Sound, 5);
+                GameEntry.UI.OpenUIForm(formId);
             });
         }
 

@@ -148,6 +148,10 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
+        /// <summary>
+        /// This object's components and those of its children; without includeInactive, inactive children are
+        /// left out (the object it is called on is searched whatever its state, as the game relies on).
+        /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> result = new List<T>();
@@ -157,9 +161,9 @@ namespace UnityEngine
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> result)
         {
-            if (!includeInactive && !go.m_ActiveSelf) return;
             result.AddRange(go.m_Components.OfType<T>());
-            foreach (Transform child in go.m_Transform.m_Children) Collect(child.m_GameObject, includeInactive, result);
+            foreach (Transform child in go.m_Transform.m_Children)
+                if (includeInactive || child.m_GameObject.m_ActiveSelf) Collect(child.m_GameObject, includeInactive, result);
         }
 
         public T GetComponentInParent<T>()

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using LorleVan;
+using UnityEngine;
+using UnityGameFramework.Runtime;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LorleVan.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does: the launcher on the stand-ins, in a new save folder (or the given one).
+    /// </summary>
+    public static class Game
+    {
+        public static string Start(string saveFolder = null)
+        {
+            Engine.Reset();
+            AndroidActivity.Paid = false;
+            saveFolder ??= Path.Combine(Path.GetTempPath(), "burger-test-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+            GameEntry.CreateLauncher();
+            Engine.Run(1f);
+            return saveFolder;
+        }
+
+        public static T Form<T>(UIFormId id) where T : UGuiForm
+        {
+            return GameEntry.UI.GetUIForm(UIExtension.GetUIFormAssetName(id))?.Logic as T;
+        }
+
+        public static void Tap(string path)
+        {
+            Assert.True(Program.Tap(path), "no active button at " + path);
+        }
+    }
+}
