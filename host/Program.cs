@@ -37,7 +37,8 @@ public static class Program
         }
     }
 
-    private static string PathOf(Transform t)
+    /// <summary>The hierarchy path of an object from its form or entity root.</summary>
+    public static string PathOf(Transform t)
     {
         string path = t.name;
         while ((t = t.parent) != null && t.GetComponent<UIForm>() == null && t.GetComponent<UnityGameFramework.Runtime.Entity>() == null)

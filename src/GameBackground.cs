@@ -178,7 +178,7 @@ namespace LorleVan
                     elevator.Suck(framen);
                     tagBox.SuckOut(framen);
                 }
-                else if (i % frames == 0 && i > 0)
+                else if (i % frames == 0 && i > 0 && total < er)
                 {
                     total += 1;
                     elevator.Suck(1);
@@ -511,7 +511,7 @@ namespace LorleVan
             {
                 ShowInterstitialAd(false, 2);
             }
-            else if (ie.EventType == BackgroundEventType.ElevatorManagerUnlocked)
+            else if (ie.EventType == BackgroundEventType.ELevelupFormClosed)
             {
                 ShowInterstitialAd(false, 3);
             }

@@ -290,7 +290,7 @@ namespace LorleVan
                     GameEntry.Event.Fire(this, idleEvent);
 
                     // Lines with a manager keep the working light on between runs.
-                    if (!GameEntry.PersistentData.HasBurgerManager(burger.Id))
+                    if (!GameEntry.PersistentData.HasBurgerManager(burger.BurgerType))
                     {
                         ResetWorkingStatus();
                     }

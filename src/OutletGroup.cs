@@ -177,7 +177,7 @@ namespace LorleVan
             OutletGroupEventArgs ie = (OutletGroupEventArgs)e;
             if (ie.EventType == OutletGroupEventArgs.OutletGroupEventType.BurgerWorkerPress)
             {
-                if (!ReferenceEquals(sender, Manager))
+                if (!ReferenceEquals(sender, Manager) || Locked())
                 {
                     return;
                 }

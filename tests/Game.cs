@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using LorleVan;
 using UnityEngine;
 using UnityGameFramework.Runtime;
@@ -28,6 +29,13 @@ namespace LorleVan.Tests
         public static T Form<T>(UIFormId id) where T : UGuiForm
         {
             return GameEntry.UI.GetUIForm(UIExtension.GetUIFormAssetName(id))?.Logic as T;
+        }
+
+        /// <summary>The component on the scene object whose path ends with that path, active or not.</summary>
+        public static T Find<T>(string path) where T : Component
+        {
+            return Engine.Roots().SelectMany(r => r.GetComponentsInChildren<T>(true))
+                .First(c => ("/" + Program.PathOf(c.transform)).EndsWith("/" + path));
         }
 
         public static void Tap(string path)
