@@ -46,11 +46,21 @@ public static class Program
         return t == null ? path : t.name + "/" + path;
     }
 
-    /// <summary>Clicks the active Button or Toggle whose hierarchy path ends with that path, then runs a frame.</summary>
+    /// <summary>
+    /// Clicks the active Button or Toggle whose hierarchy path ends with that path (or starts with its first
+    /// name and ends with its last), the top form's first (PATH#N: the Nth of those, as list items share a path),
+    /// then runs a frame.
+    /// </summary>
     public static bool Tap(string path)
     {
-        Selectable target = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Selectable>()).Where(s => s is Button || s is Toggle)
-            .FirstOrDefault(s => s.gameObject.activeInHierarchy && (PathOf(s.transform) == path || PathOf(s.transform).EndsWith("/" + path)));
+        string[] nth = path.Split('#');
+        path = nth[0];
+        string first = path.Split('/')[0], last = path.Substring(path.LastIndexOf('/') + 1);
+        Selectable target = GameEntry.UI.GetAllLoadedUIForms().Select(f => f.gameObject).Concat(Engine.Roots())
+            .SelectMany(r => r.GetComponentsInChildren<Selectable>()).Distinct().Where(s => s is Button || s is Toggle)
+            .Where(s => s.gameObject.activeInHierarchy && (("/" + PathOf(s.transform)).EndsWith("/" + path)
+                || PathOf(s.transform).StartsWith(first + "/") && PathOf(s.transform).EndsWith("/" + last)))
+            .ElementAtOrDefault(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0);
         if (target == null)
         {
             Console.WriteLine("no active button at " + path);
