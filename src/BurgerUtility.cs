@@ -56,7 +56,7 @@ namespace LorleVan
             {
                 DateTime adTime = (DateTime)adPair.Second;
                 DateTime oldTime = DateTime.Now.AddSeconds(-interval);
-                if (oldTime < adTime.AddMinutes((int) adPair.First))
+                if (oldTime < adTime.AddSeconds((int) adPair.First))
                 {
                     adFactor = 2;
                 }

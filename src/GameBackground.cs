@@ -41,13 +41,16 @@ namespace LorleVan
         }
 
         /// <summary>
-        /// OnInit runs once per entity instance, so boxList is never cleared by ResetData. Boxes
-        /// registered before a hide are still there after the next show.
+        /// OnInit runs once per entity instance, so boxList and the waiters are never cleared by
+        /// ResetData. Boxes and the store's waiters, registered once (from their Start), are still
+        /// there after the next show of a reused instance; only the customer queues are emptied on hide.
         /// </summary>
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
             boxList = new List<BurgerBox>();
+            customerList = new Dictionary<Waiter, List<Customer>>(3);
+            waiterList = new List<Waiter>(3);
         }
 
         protected override void OnShow(object userData)
@@ -83,8 +86,6 @@ namespace LorleVan
         {
             outletNumber = 0;
             particleList = new List<GameObject>();
-            customerList = new Dictionary<Waiter, List<Customer>>(3);
-            waiterList = new List<Waiter>(3);
             tagBox = null;
 
             // When true, the elevator cycles on its own. When false, it is parked after every trip
@@ -386,6 +387,7 @@ namespace LorleVan
                         GameEntry.Entity.HideEntity(customer.Id);
                     }
                 }
+                waiterCustomers.Clear();
             }
 
             GameEntry.Event.Unsubscribe(OutletsReadyEvent.EventId, OnOutletsReady);
@@ -596,8 +598,12 @@ namespace LorleVan
             }
         }
 
+        /// <summary>
+        /// The push texts handed to the device follow the new language.
+        /// </summary>
         public void ChangeLanguage()
         {
+            Global.SDKManager.GetComponent<NORTETECManager>().RefreshPushMessageText();
         }
 
         /// <summary>

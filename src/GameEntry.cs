@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Linq;
+using GameFramework;
 using GameFramework.Event;
 using GameFramework.Localization;
 using GameFramework.Resource;
@@ -43,17 +45,37 @@ namespace LorleVan
             Resource.LoadAsset(AssetUtility.GetFontAsset("MainFont"), typeof(Font), new LoadAssetCallbacks(
                 (assetName, asset, duration, userData) => LocalizeFormatHelper.SetMainFont((Font)asset)));
             Event.Subscribe(CommonEvent.EventId, OnCommonEvent);
+            // What was bought in the shop before: the lobby manager and a running earning boost.
+            UpdateLobbyFactor();
+            StartCoroutine(EarningBoost());
 
-            // The background of the current venue, with its workstations, elevator and store.
-            DRScene scene = DataTable.GetDataTable<DRScene>().GetDataRow(PersistentData.GetCurrentLevel());
-            int backgroundId = Entity.GenerateSerialId();
-            Entity.ShowEntity(typeof(GameBackground), "Background",
-                new GameBackgroundData(backgroundId, scene.BackgroundId, BurgerUtility.BurgerConveyorSpeed()));
+            ShowBackground();
             yield return null;
 
             UI.OpenUIForm(UIFormId.GameForm);
             UI.CloseUIForm(UI.GetUIForm(UIExtension.GetUIFormAssetName(UIFormId.LoadingForm)));
-            ((GameBackground)Entity.GetEntity(backgroundId).Logic).StartGame();
+            Background.StartGame();
+        }
+
+        /// <summary>
+        /// Shows the background of the current venue, with its workstations, elevator and store.
+        /// </summary>
+        private static void ShowBackground()
+        {
+            DRScene scene = DataTable.GetDataTable<DRScene>().GetDataRow(PersistentData.GetCurrentLevel());
+            Entity.ShowEntity(typeof(GameBackground), "Background",
+                new GameBackgroundData(Entity.GenerateSerialId(), scene.BackgroundId, BurgerUtility.BurgerConveyorSpeed()));
+        }
+
+        /// <summary>
+        /// The shown background of the current venue.
+        /// </summary>
+        private static GameBackground Background
+        {
+            get
+            {
+                return Entity.GetAllLoadedEntities().Select(e => e.Logic).OfType<GameBackground>().First();
+            }
         }
 
         /// <summary>
@@ -69,16 +91,76 @@ namespace LorleVan
                     // The coins an order earned also count as score.
                     PersistentData.SetScore(PersistentData.GetScore() + (BigInteger)ce.ExtraData);
                     gameForm?.UpdateScoreCoinsUI();
+                    // The forms that animate income (ShopForm, the status forms) hear of the coins.
+                    BurgerOutEvent burgerOut = ReferencePool.Acquire<BurgerOutEvent>();
+                    burgerOut.AddedCoin = (BigInteger)ce.ExtraData;
+                    Event.Fire(this, burgerOut);
                     break;
                 case CommonEventType.CoinsSpent:
-                case CommonEventType.GotLevelBonus:
                 case CommonEventType.GotOfflineBonus:
+                case CommonEventType.TaskFormClosing:
                     gameForm?.UpdateScoreCoinsUI();
+                    break;
+                case CommonEventType.GotLevelBonus:
+                    gameForm?.UpdateScoreCoinsUI();
+                    // A taken level-up reward asks for a rating until the player has rated.
+                    if (!PersistentData.GetReviewFlag())
+                    {
+                        UI.OpenUIForm(UIFormId.ReviewForm);
+                    }
+                    break;
+                case CommonEventType.SwitchScene:
+                    // The venue left stays unlocked (a fresh save never stored the first one as such).
+                    PersistentData.SetLevelLockState(PersistentData.GetCurrentLevel(), false);
+                    Entity.HideEntity(Background.Id);
+                    PersistentData.SetCurrentLevel((int)ce.ExtraData);
+                    ShowBackground();
+                    break;
+                case CommonEventType.ChangeLanguage:
+                    gameForm?.ChangeLanguage();
+                    Background.ChangeLanguage();
+                    break;
+                case CommonEventType.PlayerLevelUpgrade:
+                    UI.OpenUIForm(UIFormId.LevelUpForm);
+                    Background.ShowInterstitialAd(true, 0);
                     break;
                 case CommonEventType.DiamondChanged:
                     gameForm?.UpdateDiamondText();
                     break;
+                case CommonEventType.LobbyManagerBought:
+                    UpdateLobbyFactor();
+                    break;
+                case CommonEventType.TmpEarningBought:
+                    StartCoroutine(EarningBoost());
+                    break;
             }
+        }
+
+        /// <summary>
+        /// The lobby manager bought in the shop multiplies the coins an order pays.
+        /// </summary>
+        private void UpdateLobbyFactor()
+        {
+            BurgerUtility.LobbyFactor = PersistentData.GetLobbyFlag()
+                ? int.Parse(DataTable.GetDataTable<DRParam>().GetDataRow(p => p.Name == "Shop_Manager_Lobby_Multiple").Value) : 1;
+        }
+
+        /// <summary>
+        /// While the earning boost bought in the shop runs, an order pays its multiple of coins; once its time is over, 1 again.
+        /// </summary>
+        private IEnumerator EarningBoost()
+        {
+            for (ObjectPair earningData = PersistentData.GetEarningData(); earningData != null; earningData = PersistentData.GetEarningData())
+            {
+                DREarning dr = DataTable.GetDataTable<DREarning>().GetDataRow((int)earningData.First);
+                if ((DateTime.Now - (DateTime)earningData.Second).TotalMinutes > dr.Time)
+                {
+                    break;
+                }
+                BurgerUtility.CoinTimes = dr.Multiple;
+                yield return new WaitForSeconds(1f);
+            }
+            BurgerUtility.CoinTimes = 1;
         }
 
         /// <summary>

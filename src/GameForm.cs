@@ -184,6 +184,8 @@ namespace LorleVan
 
         private void OnBonusFormClosed(object sender, GameEventArgs e)
         {
+            GameEntry.PersistentData.SetCoinCount(GameEntry.PersistentData.GetCoinCount() + ((BonusFormClosedEvent)e).Bonus);
+            UpdateCoinText();
             HandleBonus();
         }
 
@@ -377,6 +379,7 @@ namespace LorleVan
 
         public void ChangeLanguage()
         {
+            UpdateLevelText();
         }
 
         protected override void OnPause()

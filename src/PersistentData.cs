@@ -27,12 +27,14 @@ namespace LorleVan
         {
             return S.GetInt("CurrentScene", GameEntry.DataTable.GetDataTable<DRScene>().GetAllDataRows().Min(p => p.Id));
         }
+        public void SetCurrentLevel(int sceneId) { SetInt("CurrentScene", sceneId); }
 
         /// <summary>Whether a venue is locked; the current venue never is, others are as stored, else lockedByDefault.</summary>
         public bool GetLevelLockState(int sceneId, bool lockedByDefault)
         {
             return sceneId != GetCurrentLevel() && S.GetBool("SceneLocked." + sceneId, lockedByDefault);
         }
+        public void SetLevelLockState(int sceneId, bool locked) { SetBool("SceneLocked." + sceneId, locked); }
 
         /// <summary>Level of a burger type (1 until upgraded). Unlocking a line stores its level (SetBurgerLevel(type, 1)).</summary>
         public int GetBurgerLevel(int burgerType) { return S.GetInt("BurgerLevel." + burgerType, 1); }
@@ -103,6 +105,7 @@ namespace LorleVan
         public void SetLobbyFlag(bool flag) { SetBool("LobbyManager", flag); }
         public bool GetDutyFlag() { return S.GetBool("DutyManager", false); }
         public void SetDutyFlag(bool flag) { SetBool("DutyManager", flag); }
+        public bool GetReviewFlag() { return S.GetBool("Reviewed", false); }
         public void SetReviewFlag(bool flag) { SetBool("Reviewed", flag); }
 
         /// <summary>How often the diamond pack (0..3) was bought.</summary>

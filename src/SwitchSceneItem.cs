@@ -48,16 +48,88 @@ namespace LorleVan
         ArrayList ItemList;
         ArrayList BurgerList;
 
+        /// <summary>
+        /// Stores the venue as unlocked and shows it so.
+        /// </summary>
         private void UnlockItem()
         {
+            GameEntry.PersistentData.SetLevelLockState(mScene.Id, false);
+            SetupUnlockMode(false);
         }
 
+        /// <summary>
+        /// Shows the venue's name, the player level it needs, its lock and whether it is the current one.
+        /// </summary>
         public void SetData(int sceneId) 
         {
+            mScene = GameEntry.DataTable.GetDataTable<DRScene>().GetDataRow(sceneId);
+            new LocalizeFormatHelper().LocalizedTexts(GetComponentsInChildren<Text>(true));
+            SceneNameText.text = LocalizeFormatHelper.GetLocalizedString(mScene.Name);
+            LevelText.text = LocalizeFormatHelper.FormatValue(LocalizeFormatHelper.GetLocalizedString("Level_Level"), mScene.Level);
+            SetupUnlockMode(true);
         }
 
+        /// <summary>
+        /// A locked venue offers its unlock (coins or an ad) once the player level reaches DRScene.Level;
+        /// only an unlocked venue other than the current one can be tapped. init wires the buttons.
+        /// </summary>
         private void SetupUnlockMode(bool init)
         {
+            bool locked = GameEntry.PersistentData.GetLevelLockState(mScene.Id, true);
+            bool current = mScene.Id == GameEntry.PersistentData.GetCurrentLevel();
+            bool offered = locked && GameEntry.PersistentData.GetPlayerLevel() >= mScene.Level;
+            ImgCurMark.gameObject.SetActive(current);
+            ImgLeftLocked.gameObject.SetActive(locked);
+            ImgRightLocked.gameObject.SetActive(locked);
+            ImgShading.gameObject.SetActive(locked);
+            CoinUnlockCont.gameObject.SetActive(offered);
+            AdUnlockCont.gameObject.SetActive(offered);
+            SetItemButtonClickable(!current);
+            if (!init)
+            {
+                return;
+            }
+
+            CoinUnlockCont.GetComponentInChildren<Text>().text = mScene.Price.CustomString();
+            Button coinButton = CoinUnlockCont.GetComponentInChildren<Button>();
+            coinButton.onClick.RemoveAllListeners();
+            coinButton.onClick.AddListener(() =>
+            {
+                GameEntry.Sound.PlaySound(5);
+                BigInteger coins = GameEntry.PersistentData.GetCoinCount();
+                if (coins < mScene.Price)
+                {
+                    UIExtension.OpenUIForm(GameEntry.UI, UIFormId.TipMessageForm, "Tips_NotEnoughCoins");
+                    return;
+                }
+                GameEntry.PersistentData.SetCoinCount(coins - mScene.Price);
+                UnlockItem();
+                FireEvent(SceneItemEvent.SceneItemEventType.UnlockByCoins);
+            });
+            Button adButton = AdUnlockCont.GetComponentInChildren<Button>();
+            adButton.onClick.RemoveAllListeners();
+            adButton.onClick.AddListener(() =>
+            {
+                GameEntry.Sound.PlaySound(5);
+                Global.SDKManager.GetComponent<NORTETECManager>().ShowRewardVideo(this, AdType.UnlockScene);
+            });
+            ItemButton.onClick.RemoveAllListeners();
+            ItemButton.onClick.AddListener(() =>
+            {
+                GameEntry.Sound.PlaySound(5);
+                FireEvent(SceneItemEvent.SceneItemEventType.SwitchScene);
+            });
+        }
+
+        /// <summary>
+        /// Tells the form what happened to this venue: EventData is (DRScene id, DRScene.Price).
+        /// </summary>
+        private void FireEvent(SceneItemEvent.SceneItemEventType type)
+        {
+            SceneItemEvent evt = GameFramework.ReferencePool.Acquire<SceneItemEvent>();
+            evt.EventType = type;
+            evt.EventData = new ObjectPair(mScene.Id, mScene.Price);
+            GameEntry.Event.Fire(this, evt);
         }
 
         /// <summary>
@@ -127,7 +199,8 @@ namespace LorleVan
         {
             if (played && adType == AdType.UnlockScene )
             {
-
+                UnlockItem();
+                FireEvent(SceneItemEvent.SceneItemEventType.UnlockByAd);
             }
         }
 

@@ -86,6 +86,33 @@ namespace LorleVan
             {
                 op = (ObjectPair)sie.EventData;
             }
+
+            // A tap on an unlocked venue switches to it; an unlock spends the shown coins and is reported.
+            if (sie.EventType == SceneItemEvent.SceneItemEventType.SwitchScene)
+            {
+                var ce = GameFramework.ReferencePool.Acquire<CommonEvent>();
+                ce.EventType = CommonEventType.SwitchScene;
+                ce.ExtraData = op.First;
+                GameEntry.Event.Fire(this, ce);
+                Close();
+            }
+            else if (sie.EventType == SceneItemEvent.SceneItemEventType.UnlockByCoins || sie.EventType == SceneItemEvent.SceneItemEventType.UnlockByAd)
+            {
+                bool byCoins = sie.EventType == SceneItemEvent.SceneItemEventType.UnlockByCoins;
+                if (byCoins)
+                {
+                    AddCoins(0 - (BigInteger)op.Second);
+                    var spent = GameFramework.ReferencePool.Acquire<CommonEvent>();
+                    spent.EventType = CommonEventType.CoinsSpent;
+                    GameEntry.Event.Fire(this, spent);
+                }
+
+                NORTETECManager sdk = Global.SDKManager.GetComponent<NORTETECManager>();
+                sdk.SceneUnlock.level = GameEntry.PersistentData.GetPlayerLevel();
+                sdk.SceneUnlock.scene = (int)op.First;
+                sdk.SceneUnlock.method = byCoins ? "coin" : "ad";
+                sdk.SendEvent(SDKStatisticsEventType.SceneUnlock);
+            }
         }
         protected override void OnClose(object userData)
         {

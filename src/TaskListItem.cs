@@ -136,7 +136,7 @@ namespace LorleVan
                 int sceneId = task.SceneId();
                 int targetLevel = task.TaskTagValue;
 
-                int curLevel = 0;
+                int curLevel = task.FunctionType() == 1 ? GameEntry.PersistentData.GetElevetorLevel(sceneId) : GameEntry.PersistentData.GetResturantLevel(sceneId);
 
                 // A scene icon name of one character or less means no scene icon is shown.
                 if (task.SceneIcon.Length > 1)
@@ -221,7 +221,7 @@ namespace LorleVan
                     BtnGet.interactable = false;
                 }
 
-                var drBurger = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRow((p) => p.Id == task.TaskTagType);
+                var drBurger = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRow((p) => p.BurgerType == task.TaskTagType);
                 var burgerName = LocalizeFormatHelper.GetLocalizedString(drBurger.Name);
 
                 TextDesc.text = LocalizeFormatHelper.FormatValue(taskDesc, burgerName, targetLevel);

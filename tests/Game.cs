@@ -17,8 +17,11 @@ namespace LorleVan.Tests
     {
         public static string Start(string saveFolder = null)
         {
+            // A new process: the engine's scene and the game's statics start over.
             Engine.Reset();
             AndroidActivity.Paid = false;
+            Global.GameStartEventSent = false;
+            BurgerUtility.AdEarning = BurgerUtility.CoinTimes = BurgerUtility.LobbyFactor = 1;
             saveFolder ??= Path.Combine(Path.GetTempPath(), "burger-test-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
             GameEntry.CreateLauncher();

@@ -75,7 +75,7 @@ namespace UnityEngine
         private static string PurchaseJson(string productId)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            return "{\"orderId\":\"GPA." + now + "\",\"packageName\":\"burger.tapper\",\"productId\":\"" + productId
+            return "{\"orderId\":\"GPA." + now + "\",\"packageName\":\"com.example.game\",\"productId\":\"" + productId
                 + "\",\"purchaseTime\":" + now + ",\"purchaseState\":0,\"developerPayload\":\"\",\"purchaseToken\":\"token." + now + "\"}";
         }
 
