@@ -96,6 +96,7 @@ namespace LorleVan
                     burgerOut.AddedCoin = (BigInteger)ce.ExtraData;
                     Event.Fire(this, burgerOut);
                     break;
+                case CommonEventType.GameFormShown:
                 case CommonEventType.CoinsSpent:
                 case CommonEventType.GotOfflineBonus:
                 case CommonEventType.TaskFormClosing:

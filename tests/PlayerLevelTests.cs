@@ -22,12 +22,16 @@ namespace LorleVan.Tests
         [Fact]
         public void ReachingTheTargetLevelsUpAndTheRewardFormPaysItsReward()
         {
-            Game.Start();
+            string save = Game.Start();
             GameEntry.PersistentData.SetScore(29);
             Game.Form<GameForm>(UIFormId.GameForm).UpdateScoreCoinsUI();
             Assert.False(Game.Find<Button>("LevelButtonCont/LevelButton").gameObject.activeInHierarchy);
 
-            LevelUp(30);
+            // A score saved at the target shows the level-up button as GameForm opens.
+            GameEntry.PersistentData.SetScore(30);
+            Game.Start(save);
+            Game.Tap("GameForm/LevelButton");
+            Engine.Run(2f);
             Assert.Equal(2, GameEntry.PersistentData.GetPlayerLevel());
             Assert.Equal(0, GameEntry.PersistentData.GetScore());
             Assert.Equal("Level 1", Text("Panel_Frame/OldLevel"));

@@ -34,7 +34,6 @@ namespace DG.Tweening
         public Tween OnPlay(TweenCallback action) { if (active) onPlay = action; return this; }
 
         public bool IsPlaying() { return active && isPlaying; }
-        public bool IsComplete() { return active && isComplete; }
 
         internal void Play()
         {

@@ -55,9 +55,7 @@ namespace GameFramework.Sound
 {
     public interface ISoundGroup
     {
-        string Name { get; }
         bool Mute { get; set; }
-        float Volume { get; set; }
     }
 }
 
@@ -65,7 +63,6 @@ namespace GameFramework.UI
 {
     public interface IUIGroup
     {
-        string Name { get; }
         int Depth { get; }
         int UIFormCount { get; }
     }
@@ -75,7 +72,6 @@ namespace GameFramework.Entity
 {
     public interface IEntityGroup
     {
-        string Name { get; }
         int EntityCount { get; }
     }
 }

@@ -31,7 +31,6 @@ namespace GameFramework
             if (!pool.Contains(reference)) pool.Push(reference);
         }
 
-        public static void ClearAll() { s_Pools.Clear(); }
     }
 
     public class GameFrameworkException : Exception

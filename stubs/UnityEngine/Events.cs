@@ -29,8 +29,6 @@ namespace UnityEngine.Events
             m_Persistent.Add(new PersistentCall { Target = target, Method = method, Argument = argument, HasArgument = hasArgument });
         }
 
-        public int GetPersistentEventCount() { return m_Persistent.Count; }
-
         internal UnityEventBase CloneFor(Func<Object, Object> remap)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine("[error] " + message); }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-
     public static class Application
     {
         /// <summary>The save folder: UNITY_PERSISTENT_DATA_PATH, else "save" beside Assets/.</summary>
@@ -32,13 +30,7 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return Path.Combine(Engine.AssetRoot, "Assets"); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string version { get { return "1.0.0"; } }
         public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; }
-        public static void Quit() { Console.WriteLine("[application] Quit"); }
-        public static void OpenURL(string url) { Console.WriteLine("[application] OpenURL " + url); }
     }
 
     public static class Screen
@@ -75,12 +67,9 @@ namespace UnityEngine
             set { materials = new[] { value }; }
         }
 
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-
         /// <summary>The renderer's box: its size scaled by the transform, around the world position.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale)); } }
 
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class SpriteRenderer : Renderer
@@ -118,8 +107,6 @@ namespace UnityEngine
         [NonSerialized] private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public void SetFloat(string property, float value) { m_Floats[property] = value; }
         public float GetFloat(string property) { return m_Floats.TryGetValue(property, out float v) ? v : 0f; }
-        public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
-        public Vector2 GetTextureOffset(string property) { return mainTextureOffset; }
     }
 
     public class Font : Object
@@ -318,6 +305,5 @@ namespace UnityEngine
         public void Play(string stateName) { m_State = stateName; }
         public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
-        public void SetTrigger(string name) { m_State = name; }
     }
 }

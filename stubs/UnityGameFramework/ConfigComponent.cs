@@ -26,8 +26,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public bool HasConfig(string configName) { return m_Configs.ContainsKey(configName); }
-
         public string GetString(string configName, string defaultValue = null)
         {
             return m_Configs.TryGetValue(configName, out string value) ? value : defaultValue;

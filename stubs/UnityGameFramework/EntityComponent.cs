@@ -29,7 +29,6 @@ namespace UnityGameFramework.Runtime
         [NonSerialized] private Transform m_InstanceRoot;
 
         public int EntityCount { get { return m_Entities.Count; } }
-        public int EntityGroupCount { get { return m_Groups.Count; } }
 
         private Transform InstanceRoot
         {
@@ -45,8 +44,6 @@ namespace UnityGameFramework.Runtime
         }
 
         public bool HasEntityGroup(string entityGroupName) { return entityGroupName != null && m_Groups.ContainsKey(entityGroupName); }
-
-        public IEntityGroup GetEntityGroup(string entityGroupName) { return HasEntityGroup(entityGroupName) ? m_Groups[entityGroupName] : null; }
 
         public bool AddEntityGroup(string entityGroupName)
         {
@@ -98,16 +95,11 @@ namespace UnityGameFramework.Runtime
             entity.OnShow(userData);
         }
 
-        public bool HasEntity(int entityId) { return m_Entities.ContainsKey(entityId); }
 
         /// <summary>The shown entity of that id, or null.</summary>
         public Entity GetEntity(int entityId) { return m_Entities.TryGetValue(entityId, out Entity entity) ? entity : null; }
 
         public Entity[] GetAllLoadedEntities() { return m_Shown.ToArray(); }
-
-        public Entity GetParentEntity(int childEntityId) { return GetEntity(childEntityId)?.m_Parent; }
-
-        public Entity[] GetChildEntities(int parentEntityId) { return GetEntity(parentEntityId)?.m_Children.ToArray() ?? new Entity[0]; }
 
         public void HideEntity(Entity entity, object userData = null)
         {
@@ -132,12 +124,6 @@ namespace UnityGameFramework.Runtime
             entity.OnRecycle();
             if (!m_Hidden.TryGetValue(entity.EntityAssetName, out List<Entity> hidden)) m_Hidden[entity.EntityAssetName] = hidden = new List<Entity>();
             hidden.Add(entity);
-        }
-
-        public void HideAllLoadedEntities(object userData = null)
-        {
-            foreach (Entity entity in m_Shown.ToArray())
-                if (HasEntity(entity.Id)) HideEntity(entity.Id, userData);
         }
 
         /// <summary>

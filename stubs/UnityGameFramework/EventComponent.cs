@@ -1,5 +1,5 @@
 // Stand-in for UnityGameFramework's EventComponent (the framework's event pool): Fire queues the event and the
-// queue is dispatched once a frame in Update, events fired meanwhile included; FireNow dispatches at once. After
+// queue is dispatched once a frame in Update, events fired meanwhile included. After
 // its handlers ran, an event goes back to the ReferencePool.
 using System;
 using System.Collections.Generic;
@@ -12,16 +12,6 @@ namespace UnityGameFramework.Runtime
     {
         private readonly Dictionary<int, List<EventHandler<GameEventArgs>>> m_Handlers = new Dictionary<int, List<EventHandler<GameEventArgs>>>();
         private readonly Queue<KeyValuePair<object, GameEventArgs>> m_Events = new Queue<KeyValuePair<object, GameEventArgs>>();
-
-        /// <summary>The events fired and not yet dispatched.</summary>
-        public int EventCount { get { return m_Events.Count; } }
-
-        public int Count(int id) { return m_Handlers.TryGetValue(id, out List<EventHandler<GameEventArgs>> list) ? list.Count : 0; }
-
-        public bool Check(int id, EventHandler<GameEventArgs> handler)
-        {
-            return m_Handlers.TryGetValue(id, out List<EventHandler<GameEventArgs>> list) && list.Contains(handler);
-        }
 
         public void Subscribe(int id, EventHandler<GameEventArgs> handler)
         {
@@ -40,13 +30,6 @@ namespace UnityGameFramework.Runtime
         {
             if (e == null) throw new GameFrameworkException("Event is invalid.");
             m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
-        }
-
-        /// <summary>Hands the event to its handlers at once.</summary>
-        public void FireNow(object sender, GameEventArgs e)
-        {
-            if (e == null) throw new GameFrameworkException("Event is invalid.");
-            Handle(sender, e);
         }
 
         private void Update()

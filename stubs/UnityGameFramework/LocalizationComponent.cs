@@ -14,10 +14,6 @@ namespace UnityGameFramework.Runtime
 
         public Language Language { get; set; } = Language.English;
 
-        public Language SystemLanguage { get { return Language.English; } }
-
-        public int DictionaryCount { get { return m_Dictionary.Count; } }
-
         /// <summary>The string of that key formatted with the arguments; an unknown key is itself.</summary>
         public string GetString(string key, params object[] args)
         {
@@ -40,7 +36,6 @@ namespace UnityGameFramework.Runtime
 
         public bool RemoveRawString(string key) { return key != null && m_Dictionary.Remove(key); }
 
-        public void RemoveAllRawStrings() { m_Dictionary.Clear(); }
     }
 
     public sealed class LoadDictionarySuccessEventArgs : GameEventArgs

@@ -14,7 +14,6 @@ namespace UnityGameFramework.Runtime
         public static void Warning(string format, params object[] args) { UnityEngine.Debug.LogWarning(Format(format, args)); }
         public static void Error(object message) { UnityEngine.Debug.LogError(message); }
         public static void Error(string format, params object[] args) { UnityEngine.Debug.LogError(Format(format, args)); }
-        public static void Fatal(string format, params object[] args) { UnityEngine.Debug.LogError(Format(format, args)); }
 
         private static string Format(string format, object[] args)
         {

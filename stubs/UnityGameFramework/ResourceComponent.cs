@@ -35,9 +35,6 @@ namespace UnityGameFramework.Runtime
             loadAssetCallbacks.LoadAssetFailureCallback(assetName, LoadResourceStatus.NotExist, error, userData);
         }
 
-        /// <summary>Whether a text asset or view is there (art is always there as a placeholder).</summary>
-        public bool HasAsset(string assetName) { return Load(assetName, null) != null; }
-
         private object Load(string assetName, Type assetType)
         {
             string name = Path.GetFileNameWithoutExtension(assetName);

@@ -43,10 +43,7 @@ namespace UnityGameFramework.Runtime
             return true;
         }
 
-        public string[] GetAllSettingNames() { return m_Settings.Keys.ToArray(); }
         public bool HasSetting(string settingName) { return m_Settings.ContainsKey(settingName); }
-        public bool RemoveSetting(string settingName) { return m_Settings.Remove(settingName); }
-        public void RemoveAllSettings() { m_Settings.Clear(); }
 
         public bool GetBool(string settingName, bool defaultValue = false)
         {

@@ -42,8 +42,6 @@ namespace UnityGameFramework.Runtime
 
         public string UIGroupHelperTypeName { get { return m_UIGroupHelperTypeName; } set { m_UIGroupHelperTypeName = value; } }
 
-        public int UIGroupCount { get { return m_Groups.Count; } }
-
         private Transform InstanceRoot
         {
             get
@@ -58,8 +56,6 @@ namespace UnityGameFramework.Runtime
         }
 
         public bool HasUIGroup(string uiGroupName) { return Group(uiGroupName) != null; }
-
-        public IUIGroup GetUIGroup(string uiGroupName) { return Group(uiGroupName); }
 
         /// <summary>Adds a group; a deeper group's forms are above a shallower group's.</summary>
         public bool AddUIGroup(string uiGroupName, int depth = 0)
@@ -148,11 +144,6 @@ namespace UnityGameFramework.Runtime
             uiForm.UIGroup = null;
             if (!m_Closed.TryGetValue(uiForm.UIFormAssetName, out List<UIForm> closed)) m_Closed[uiForm.UIFormAssetName] = closed = new List<UIForm>();
             closed.Add(uiForm);
-        }
-
-        public void CloseAllLoadedUIForms(object userData = null)
-        {
-            foreach (UIForm form in GetAllLoadedUIForms()) CloseUIForm(form, userData);
         }
 
         public bool HasUIForm(int serialId) { return GetUIForm(serialId) != null; }
