@@ -202,14 +202,12 @@ namespace LorleVan.Tests
         [Fact]
         public void BackKeyReachesTheTopForm()
         {
+            // The shop's own back key is in ShopTests.
             Game.Start();
-            foreach ((string button, UIFormId id) in new[] { ("ShopButton", UIFormId.ShopForm), ("SwitchSceneButton", UIFormId.SwitchScene) })
-            {
-                Game.Tap("GameForm/" + button);
-                Assert.True(UGuiForm.BackKey());
-                Engine.Step();
-                Assert.Null(GameEntry.UI.GetUIForm(UIExtension.GetUIFormAssetName(id)));
-            }
+            Game.Tap("GameForm/SwitchSceneButton");
+            Assert.True(UGuiForm.BackKey());
+            Engine.Step();
+            Assert.Null(GameEntry.UI.GetUIForm(UIExtension.GetUIFormAssetName(UIFormId.SwitchScene)));
             UGuiForm.BackKey();
             Engine.Step();
             Assert.NotNull(Game.Form<GameForm>(UIFormId.GameForm));
