@@ -66,7 +66,8 @@ public static class Program
             Console.WriteLine("no active button at " + path);
             return false;
         }
-        ((IPointerClickHandler)target).OnPointerClick(new PointerEventData(EventSystem.current));
+        try { ((IPointerClickHandler)target).OnPointerClick(new PointerEventData(EventSystem.current)); }
+        catch (Exception e) { Engine.Report(e is System.Reflection.TargetInvocationException t ? t.InnerException : e); }
         Engine.Step();
         return true;
     }

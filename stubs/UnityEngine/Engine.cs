@@ -67,7 +67,11 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             Action[] next = s_NextFrame.ToArray();
             s_NextFrame.Clear();
-            foreach (Action a in next) a();
+            foreach (Action a in next)
+            {
+                try { a(); }
+                catch (Exception e) { Report(e is TargetInvocationException t ? t.InnerException : e); }
+            }
             foreach (Behaviour b in Behaviours().Where(b => !b.m_Started && b.m_Running).ToArray())
             {
                 if (b.m_Started || !b.m_Running) continue;
@@ -123,14 +127,18 @@ namespace UnityEngine
             if (m == null || m.GetParameters().Length != 0) return;
             object r;
             try { r = m.Invoke(b, null); }
-            catch (TargetInvocationException e) { throw Unwrap(e); }
+            catch (TargetInvocationException e)
+            {
+                Report(e.InnerException);
+                return;
+            }
             if (r is IEnumerator routine && b is MonoBehaviour mb && b.m_Running) mb.StartCoroutine(routine);
         }
 
-        private static Exception Unwrap(TargetInvocationException e)
+        /// <summary>As in Unity, an exception in a script is logged and the frame goes on.</summary>
+        public static void Report(Exception e)
         {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            return e;
+            Debug.LogError(e);
         }
 
         internal static void AwakeAndEnable(Component c)
@@ -261,7 +269,14 @@ namespace UnityEngine
         private static void Advance(Coroutine c)
         {
             c.m_Frame = Time.frameCount;
-            if (!c.m_Routine.MoveNext())
+            bool more;
+            try { more = c.m_Routine.MoveNext(); }
+            catch (Exception e)
+            {
+                Report(e);
+                more = false;
+            }
+            if (!more)
             {
                 Finish(c);
                 return;
