@@ -8,7 +8,8 @@ using UnityEngine.Events;
 
 namespace DG.Tweening
 {
-    public class DOTweenAnimation : MonoBehaviour
+    /// <summary>What DOTween Pro's animation components share: the settings and the tween made from them.</summary>
+    public abstract class ABSAnimationComponent : MonoBehaviour
     {
         public string id = "";
         public float duration = 1f;
@@ -19,9 +20,12 @@ namespace DG.Tweening
         public UnityEvent onComplete = new UnityEvent();
         [NonSerialized] public Tween tween;
 
+        /// <summary>What the tween is registered under: DOTweenAnimation's calls by id act on its GameObject.</summary>
+        protected virtual object Target { get { return this; } }
+
         void Awake()
         {
-            tween = new Tween(gameObject, id, duration, delay, loops, autoKill);
+            tween = new Tween(Target, id, duration, delay, loops, autoKill);
             Tween created = tween;
             created.onKill = () => { if (tween == created) tween = null; };
             if (onComplete != null) created.onComplete = onComplete.Invoke;
@@ -33,11 +37,14 @@ namespace DG.Tweening
             if (tween != null) tween.Kill();
             tween = null;
         }
+    }
+
+    public class DOTweenAnimation : ABSAnimationComponent
+    {
+        protected override object Target { get { return gameObject; } }
 
         // The *ById and target calls act on every tween of this GameObject, as DOTween.Play(gameObject, id) does.
-        public void DOPlay() { TweenRunner.Play(gameObject); }
         public void DOPlayById(string id) { TweenRunner.Play(gameObject, id); }
-        public void DORestart() { TweenRunner.Restart(gameObject); }
         public void DORestartById(string id) { TweenRunner.Restart(gameObject, id); }
         public void DOPause() { TweenRunner.Pause(gameObject); }
 
@@ -50,33 +57,8 @@ namespace DG.Tweening
         }
     }
 
-    public class DOTweenPath : MonoBehaviour
+    public class DOTweenPath : ABSAnimationComponent
     {
-        public string id = "";
-        public float duration = 1f;
-        public float delay;
-        public int loops = 1;
-        public bool autoPlay;
-        public bool autoKill;
-        public UnityEvent onComplete = new UnityEvent();
-        [NonSerialized] public Tween tween;
-
-        void Awake()
-        {
-            tween = new Tween(this, id, duration, delay, loops, autoKill);
-            Tween created = tween;
-            created.onKill = () => { if (tween == created) tween = null; };
-            if (onComplete != null) created.onComplete = onComplete.Invoke;
-            if (autoPlay) created.Play();
-        }
-
-        void OnDestroy()
-        {
-            if (tween != null) tween.Kill();
-            tween = null;
-        }
-
-        public void DOPlay() { if (tween != null) tween.Play(); }
         public void DORestart() { if (tween != null) tween.Restart(); }
         public void DORewind() { if (tween != null) tween.Rewind(); }
     }
