@@ -1,5 +1,5 @@
 // Stand-in for UnityGameFramework's ResourceComponent: LoadAsset answers at once through the success callback:
-// .txt/.xml/.json/.bytes give a TextAsset of the file under Engine.AssetRoot, .prefab the view's template
+// .txt/.xml give a TextAsset of the file under Engine.AssetRoot, .prefab the view's template
 // (ViewLoader), and art, fonts and sounds a blank placeholder of the asked type (one per asset and type). A missing
 // text file or view goes to the failure callback, or throws as the framework does when there is none.
 using System;
@@ -44,18 +44,14 @@ namespace UnityGameFramework.Runtime
                     return ViewLoader.Load(assetName);
                 case ".txt":
                 case ".xml":
-                case ".json":
-                case ".bytes":
                     string file = Engine.AssetPath(assetName);
                     return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = name } : null;
                 case ".mat":
                     return Placeholder(assetName, assetType ?? typeof(Material), name);
                 case ".ttf":
-                case ".otf":
                     return Placeholder(assetName, assetType ?? typeof(Font), name);
                 case ".mp3":
                 case ".wav":
-                case ".ogg":
                     return Placeholder(assetName, assetType ?? typeof(AudioClip), name);
                 default:
                     return Placeholder(assetName, assetType ?? typeof(Texture2D), name);

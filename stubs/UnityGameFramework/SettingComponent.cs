@@ -20,21 +20,16 @@ namespace UnityGameFramework.Runtime
         /// <summary>The settings file.</summary>
         public static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
 
-        public int Count { get { return m_Settings.Count; } }
-
         private void Awake() { Load(); }
 
-        /// <summary>Reads the settings file again, dropping what was not saved.</summary>
-        public bool Load()
+        private void Load()
         {
-            m_Settings.Clear();
-            if (!File.Exists(FilePath)) return false;
+            if (!File.Exists(FilePath)) return;
             foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
             {
                 int tab = line.IndexOf('\t');
                 if (tab > 0) m_Settings[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
             }
-            return true;
         }
 
         public bool Save()
@@ -58,13 +53,6 @@ namespace UnityGameFramework.Runtime
         }
 
         public void SetInt(string settingName, int value) { m_Settings[settingName] = value.ToString(CultureInfo.InvariantCulture); }
-
-        public float GetFloat(string settingName, float defaultValue = 0f)
-        {
-            return m_Settings.TryGetValue(settingName, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-
-        public void SetFloat(string settingName, float value) { m_Settings[settingName] = value.ToString("R", CultureInfo.InvariantCulture); }
 
         public string GetString(string settingName, string defaultValue = null)
         {
