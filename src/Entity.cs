@@ -8,8 +8,6 @@ namespace LorleVan
     /// </summary>
     public abstract class Entity : EntityLogic
     {
-        private EntityData m_EntityData = null;
-
         /// <summary>
         /// 实体编号；隐藏后为 0。
         /// </summary>
@@ -25,15 +23,15 @@ namespace LorleVan
         {
             base.OnShow(userData);
 
-            m_EntityData = userData as EntityData;
-            if (m_EntityData == null || m_EntityData.UseNativePosition)
+            EntityData entityData = userData as EntityData;
+            if (entityData == null || entityData.UseNativePosition)
             {
                 return;
             }
 
-            CachedTransform.position = m_EntityData.Position;
-            CachedTransform.localRotation = m_EntityData.Rotation;
-            CachedTransform.localScale = m_EntityData.Scale;
+            CachedTransform.position = entityData.Position;
+            CachedTransform.localRotation = entityData.Rotation;
+            CachedTransform.localScale = entityData.Scale;
         }
     }
 }
