@@ -696,6 +696,9 @@ namespace LorleVan
             else
             {
                 GameEntry.PersistentData.SetCoinCount(orgCoin + diff);
+                CommonEvent eventArg = ReferencePool.Acquire<CommonEvent>();
+                eventArg.EventType = CommonEventType.CoinsSpent;
+                GameEntry.Event.Fire(this, eventArg);
             }
 
             if (coinCoroutine != null)

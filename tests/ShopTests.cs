@@ -171,6 +171,9 @@ namespace LorleVan.Tests
             Assert.Equal("Not enough diamonds!", Tip);
             Assert.Equal(10, Data.GetDiamondCount());
             Assert.Equal(1800, Data.GetCoinCount());
+            // The main screen shows the bought coins once the shop is closed.
+            Game.Tap("ShopForm/CloseButton");
+            Assert.Equal(((BigInteger)1800).CustomString(), Game.Find<Text>("GameForm/CoinText").text);
         }
 
         [Fact]
