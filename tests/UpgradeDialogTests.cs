@@ -76,6 +76,33 @@ namespace LorleVan.Tests
         }
 
         [Fact]
+        public void FiftyLevelsFromTheFirstThenMaxStopsAtTheLastRow()
+        {
+            StartWith(0);
+            BigInteger sum = 0;
+            foreach (DRResturant row in GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == 1 && p.Level > 1 && p.Level <= 51))
+            {
+                sum += row.Price;
+            }
+            GameEntry.PersistentData.SetCoinCount(sum);
+            Game.Tap("Store/Canvas1/LevelupButton");
+            Engine.Run(1f);
+            Game.Tap("LevelUpBase/Button50x");
+            Assert.Equal("Level + 50", Text("LevelUpBase/UpgradeLevelText"));
+            Game.Tap("LevelUpBase/UpButton");
+            Engine.Run(0.5f);
+            Assert.Equal("Lv.51", Text("Store/Canvas1/LevelupButton/LevelText"));
+            Assert.Equal(0, GameEntry.PersistentData.GetCoinCount());
+
+            GameEntry.PersistentData.SetCoinCount(new BigInteger("1000000000000"));
+            Game.Tap("LevelUpBase/ButtonMax");
+            Assert.Equal("Level + 9", Text("LevelUpBase/UpgradeLevelText"));
+            Game.Tap("LevelUpBase/UpButton");
+            Assert.Equal(60, GameEntry.PersistentData.GetResturantLevel(0));
+            Assert.False(Game.Find<Button>("LevelUpBase/ButtonMax").interactable);
+        }
+
+        [Fact]
         public void ClosingADialogShowsTheTimedInterstitialOnlyAfterTheInterval()
         {
             StartWith(0, 4);
