@@ -599,11 +599,15 @@ namespace LorleVan
         }
 
         /// <summary>
-        /// The push texts handed to the device follow the new language.
+        /// The push texts handed to the device and the belts' status labels follow the new language.
         /// </summary>
         public void ChangeLanguage()
         {
             Global.SDKManager.GetComponent<NORTETECManager>().RefreshPushMessageText();
+            foreach (LineConveyor conveyor in GetComponentsInChildren<LineConveyor>(true))
+            {
+                conveyor.ChangeLanguage();
+            }
         }
 
         /// <summary>

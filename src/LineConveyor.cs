@@ -122,6 +122,21 @@ namespace LorleVan
             StatusText.color = workingColor;
         }
 
+        /// <summary>
+        /// Relabels the status in the current language, keeping the belt's state.
+        /// </summary>
+        public void ChangeLanguage()
+        {
+            if (GreenLight.activeSelf)
+            {
+                ChangeToWorkingStatus();
+            }
+            else
+            {
+                ResetWorkingStatus();
+            }
+        }
+
         void UpdateLevelText()
         {
             var level = GameEntry.PersistentData.GetBurgerLevel(burger.BurgerType);

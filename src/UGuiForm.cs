@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameFramework.Localization;
 using UnityEngine.UI;
 using UnityGameFramework.Runtime;
 
@@ -40,14 +43,36 @@ namespace LorleVan
             GameEntry.Sound.PlaySound(uiSoundId);
         }
 
+        private Dictionary<Text, string> m_LabelKeys;
+        private Language m_Language;
+
         /// <summary>
-        /// Labels of the view hold dictionary keys; they are localized once, with the main font, when the form
-        /// is created.
+        /// Labels of the view hold dictionary keys; they are localized, with the main font, when the form
+        /// is created, and the keys are kept for a later language.
         /// </summary>
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            new LocalizeFormatHelper().LocalizedTexts(GetComponentsInChildren<Text>(true));
+            Text[] texts = GetComponentsInChildren<Text>(true);
+            m_LabelKeys = texts.Where(t => GameEntry.Localization.HasRawString(t.text)).ToDictionary(t => t, t => t.text);
+            m_Language = GameEntry.Localization.Language;
+            new LocalizeFormatHelper().LocalizedTexts(texts);
+        }
+
+        /// <summary>
+        /// A form reused after the language changed relabels what it localized when it was created.
+        /// </summary>
+        protected override void OnOpen(object userData)
+        {
+            base.OnOpen(userData);
+            if (m_Language != GameEntry.Localization.Language)
+            {
+                m_Language = GameEntry.Localization.Language;
+                foreach (KeyValuePair<Text, string> label in m_LabelKeys)
+                {
+                    label.Key.text = LocalizeFormatHelper.GetLocalizedString(label.Value);
+                }
+            }
         }
 
         /// <summary>

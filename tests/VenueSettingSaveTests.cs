@@ -108,6 +108,10 @@ namespace LorleVan.Tests
         public void SoundSwitchesAndLanguageSurviveARestart()
         {
             string save = Game.Start();
+            // A form opened once before the change is reused afterwards.
+            Game.Tap("SwitchSceneButton");
+            Game.Tap("SwtichSceneForm/CloseButton");
+            Engine.Run(1f);
             Game.Tap("SettingButton");
             Game.Tap("SoundButton");
             Game.Tap("MusicButton");
@@ -115,16 +119,21 @@ namespace LorleVan.Tests
             Assert.True(GameEntry.Sound.IsMuted("Sound"));
             Assert.False(GameEntry.Sound.IsMuted("Music"));
             Game.Tap("LanguageButton");
-            Game.Tap("Item_Language(Clone)#2");
+            Game.Tap("Item_Language(Clone)#3");
             Engine.Run(1f);
-            Assert.Equal("等级 1", Game.Find<Text>("GameForm/LevelText").text);
-            Assert.Equal("设置", Game.Find<Text>("SettingForm/TitleText").text);
+            Assert.Equal("等級 1", Game.Find<Text>("GameForm/LevelText").text);
+            Assert.Equal("設定", Game.Find<Text>("SettingForm/TitleText").text);
+            Assert.Equal("已停止", Game.Find<TextMesh>("Workstation_101/Conveyor/StatusText").text);
+            Game.Tap("SettingForm/CloseButton");
+            Engine.Run(1f);
+            Game.Tap("SwitchSceneButton");
+            Assert.Equal("餐廳", Game.Find<Text>("SwtichSceneForm/Title").text);
 
             Game.Start(save);
             Assert.True(GameEntry.Sound.IsMuted("Sound"));
             Assert.False(GameEntry.Sound.IsMuted("Music"));
-            Assert.Equal(Language.ChineseSimplified, GameEntry.Localization.Language);
-            Assert.Equal("等级 1", Game.Find<Text>("GameForm/LevelText").text);
+            Assert.Equal(Language.ChineseTraditional, GameEntry.Localization.Language);
+            Assert.Equal("等級 1", Game.Find<Text>("GameForm/LevelText").text);
         }
 
         [Fact]
