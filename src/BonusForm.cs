@@ -18,6 +18,8 @@ namespace LorleVan
 
         private int times;
         private BigInteger bonus;
+        // Set by the first payout, so a second tap or an ad during the exit animation pays nothing more.
+        private bool closing;
 
         protected override void OnInit(object userData)
         {
@@ -29,9 +31,15 @@ namespace LorleVan
             base.OnOpen(userData);
             var tween = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Shadow_In");
             tween.DOPlayById("Shadow_In");
+            closing = false;
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(() =>
             {
+                if (closing)
+                {
+                    return;
+                }
+                closing = true;
                 AnimateClose();
                 // The event is fired as the exit animation starts, not after it finishes, so
                 // listeners grant the bonus while the form is still visible.
@@ -104,10 +112,11 @@ namespace LorleVan
 
         public void AdEvent(bool played, AdType adType)
         {
-            if (played && adType == AdType.BonusAd)
+            if (played && adType == AdType.BonusAd && !closing)
             {
-                // The ad path closes the form itself, so the close-button handler and this one
-                // each fire their own closed event with a different bonus.
+                closing = true;
+                // The ad path closes the form itself and fires its own closed event with the
+                // multiplied bonus; only the first of the two payouts is made.
                 AnimateClose();
                 var evt = ReferencePool.Acquire<BonusFormClosedEvent>();
                 // Watching the ad pays the base level bonus times the table multiplier; e.g. bonus

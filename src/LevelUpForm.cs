@@ -30,6 +30,8 @@ namespace LorleVan
         private string newFormat;
 
         private BigInteger reward;
+        // Set by the first payout, so a second tap or an ad during the exit animation pays nothing more.
+        private bool closing;
 
         public LevelUpForm()
         {
@@ -70,6 +72,7 @@ namespace LorleVan
             OldLevel.text = LocalizeFormatHelper.FormatValue(oldFormat, level - 1);
             NewLevel.text = LocalizeFormatHelper.FormatValue(newFormat, level);
             reward = row.Reward;
+            closing = false;
             // Listeners are cleared first because the form is reused; without this each open would
             // add one more handler and pay the reward several times.
             AdButton.onClick.RemoveAllListeners();
@@ -87,6 +90,11 @@ namespace LorleVan
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(() =>
             {
+                if (closing)
+                {
+                    return;
+                }
+                closing = true;
                 GameEntry.Sound.PlaySound((int)UIAudioType.UISwitch);
 
                 BigInteger coinCount = GameEntry.PersistentData.GetCoinCount();
@@ -181,9 +189,10 @@ namespace LorleVan
         public void AdEvent(bool played, AdType adType)
         {
             // Callbacks for other ad types or for unfinished videos are ignored, leaving the form
-            // open.
-            if (played && adType == AdType.LevelUp)
+            // open; so is one that lands after a payout.
+            if (played && adType == AdType.LevelUp && !closing)
             {
+                closing = true;
                 // Defaults to 3 when the table has no Advertisement_LevelUp row; int.Parse throws
                 // if the value is not an integer.
                 var time = 3;

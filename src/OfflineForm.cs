@@ -25,6 +25,8 @@ namespace LorleVan
 
         private BigInteger coins;
         private int times;
+        // Set by the first payout, so a second tap or an ad during the exit animation pays nothing more.
+        private bool closing;
         public OfflineForm()
         {
         }
@@ -50,6 +52,7 @@ namespace LorleVan
             shadowIn.DOPlayById("Shadow_In");
 
             coins = (BigInteger)userData;
+            closing = false;
             AdButton.onClick.RemoveAllListeners();
             AdButton.onClick.AddListener(() =>
             {
@@ -63,6 +66,11 @@ namespace LorleVan
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(() =>
             {
+                if (closing)
+                {
+                    return;
+                }
+                closing = true;
                 GameEntry.Sound.PlaySound((int)UIAudioType.UISwitch);
 
                 BigInteger coinCount = GameEntry.PersistentData.GetCoinCount();
@@ -152,8 +160,9 @@ namespace LorleVan
 
         public void AdEvent(bool played, AdType adType)
         {
-            if (played && adType == AdType.Offline)
+            if (played && adType == AdType.Offline && !closing)
             {
+                closing = true;
                 BigInteger coinCount = GameEntry.PersistentData.GetCoinCount();
                 PlaySound((int)SoundId.GetCoin);
                 // An ad payout replaces the base amount with coins times the multiplier, e.g. 1000

@@ -37,6 +37,8 @@ namespace LorleVan.Tests
             Assert.Equal("Level 1", Text("Panel_Frame/OldLevel"));
             Assert.Equal("Level 2", Text("Panel_Frame/NewLevel"));
             Assert.Equal("50", Text("LevelUpForm/RewardText"));
+            // A second tap during the exit animation pays nothing more.
+            Game.Tap("LevelUpForm/CloseButton");
             Game.Tap("LevelUpForm/CloseButton");
             Engine.Run(1f);
             Assert.Equal(50, GameEntry.PersistentData.GetCoinCount());

@@ -62,6 +62,8 @@ namespace LorleVan.Tests
             Game.Start();
             Engine.Run(30f);
             Game.Tap("GameForm/B_Reward(Clone)/BonusButton");
+            // A second tap during the exit animation pays nothing more.
+            Game.Tap("BonusForm/CloseButton");
             Game.Tap("BonusForm/CloseButton");
             Engine.Run(1f);
             Assert.Equal(new BigInteger(20), Save.GetCoinCount());
@@ -84,6 +86,7 @@ namespace LorleVan.Tests
 
             AndroidActivity.Background(3600);
             Engine.Run(0.2f);
+            Game.Tap("OfflineForm/CloseButton");
             Game.Tap("OfflineForm/CloseButton");
             Engine.Run(1f);
             Assert.Equal(new BigInteger(3600 * 360 / 7200), Save.GetCoinCount());
