@@ -18,6 +18,11 @@ namespace LorleVan
         private Image ImgCheck;
         private Language mKey;
 
+        /// <summary>
+        /// The language this item was given in SetData.
+        /// </summary>
+        public string Key { get { return mKey.ToString(); } }
+
         // Start is called before the first frame update
         void Start()
         {

@@ -46,7 +46,7 @@ namespace LorleVan
         private UnityEngine.UI.Text ChangeText;
 
         /// <summary>
-        /// Language names in list order. OnItemEvent pairs entry j with the j-th spawned item.
+        /// Language names in list order; each spawned item is given its own entry.
         /// </summary>
         private System.Collections.ArrayList LanguageKeys;
 
@@ -55,6 +55,12 @@ namespace LorleVan
         /// on the next open.
         /// </summary>
         private System.Collections.ArrayList LangItems;
+
+        /// <summary>
+        /// Set when the items are requested, so a second press before their loads complete spawns
+        /// no second set.
+        /// </summary>
+        private bool LangItemsRequested;
 
         protected override void OnInit(object userData)
         {
@@ -76,6 +82,7 @@ namespace LorleVan
            LanguageKeys.Add("Arabic");
 
             LangItems = new System.Collections.ArrayList(LanguageKeys.Count);
+            LangItemsRequested = false;
             LanguageList.gameObject.SetActive(false);
 
 
@@ -128,13 +135,19 @@ namespace LorleVan
                 
                 // Items are spawned only on the first press after an open. Loading is
                 // asynchronous, so items are added to LangItems in the order their loads complete,
-                // not necessarily in key order.
-                if(LangItems.Count == 0)
+                // not necessarily in key order; a load that completes after the form closed, or
+                // for an earlier opening, spawns nothing.
+                if(!LangItemsRequested)
                 {
+                    LangItemsRequested = true;
                     foreach(var item in LanguageKeys)
                     {
                         GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Language"), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                            {
+                               if (!Available || d != LangItems)
+                               {
+                                   return;
+                               }
                                // Each callback captures its own loop variable, so every item
                                // receives the key it was requested for.
                                GameObject go = Instantiate((GameObject)b, LanguageList.content);
@@ -143,7 +156,7 @@ namespace LorleVan
                                item1.SetData((string)item);
 
                                LangItems.Add(go);
-                           }));
+                           }), LangItems);
                     }
                     
                 }
@@ -157,21 +170,16 @@ namespace LorleVan
         }
 
         /// <summary>
-        /// Fired by a language item. Every item is refreshed with its key, the dictionary is
+        /// Fired by a language item. Every item is refreshed with its own key, the dictionary is
         /// reloaded, and the list slides out if it is showing.
         /// </summary>
         private void OnItemEvent(object sender, GameFramework.GameFrameworkEventArgs e)
         {   
-            int j = 0;
             foreach(object item in LangItems)
             {
                 GameObject go = (GameObject)item;
                 LangItem item1 = go.GetComponent<LangItem>();
-                // Assumes LangItems holds no more entries than LanguageKeys. More would index past
-                // the end.
-                item1.SetData((string)LanguageKeys[j]);
-                
-                j++;
+                item1.SetData(item1.Key);
             }
 
             ChangeLanguage();

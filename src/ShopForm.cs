@@ -418,12 +418,19 @@ namespace LorleVan
             GameEntry.Resource.LoadAsset(AssetUtility.GetEffectAssets("P_GetReward_Coin"),
                 new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    coinEffect = Instantiate(asset as GameObject);
+                    // A load that completes after the shop closed makes no effect.
+                    if (Available)
+                    {
+                        coinEffect = Instantiate(asset as GameObject);
+                    }
                 }));
             GameEntry.Resource.LoadAsset(AssetUtility.GetEffectAssets("P_GetReward_Diamond"),
                 new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    diamondEffect = Instantiate(asset as GameObject);
+                    if (Available)
+                    {
+                        diamondEffect = Instantiate(asset as GameObject);
+                    }
                 }));
         }
 
@@ -604,8 +611,8 @@ namespace LorleVan
             }
             else if (diff == 0)
             {
-                StopCoroutine(diamondCoroutine);
-                yield return null;
+                DiamondText.text = orgDiamond.ToString();
+                yield break;
             }
             else
             {
@@ -659,8 +666,8 @@ namespace LorleVan
                 increase = false;
             } else if (diff == 0)
             {
-                StopCoroutine(coinCoroutine);
-                yield return null;
+                CoinText.text = orgCoin.CustomString();
+                yield break;
             }
             else
             {

@@ -65,18 +65,25 @@ namespace LorleVan
             });
 
             // Loading is asynchronous, so coinEffect and diamondEffect stay null until the
-            // callbacks run; every use checks for null and then simply skips the effect.
+            // callbacks run; every use checks for null and then simply skips the effect. A load
+            // that completes after the form closed makes no effect.
             GameEntry.Resource.LoadAsset(AssetUtility.GetEffectAssets("P_GetReward_Coin"), new LoadAssetCallbacks(
                 delegate (string assetName, object asset, float duration, object data)
                 {
-                    coinEffect = GameObject.Instantiate((GameObject)asset, transform);
+                    if (Available)
+                    {
+                        coinEffect = GameObject.Instantiate((GameObject)asset, transform);
+                    }
                 }
             ));
 
             GameEntry.Resource.LoadAsset(AssetUtility.GetEffectAssets("P_GetReward_Diamond"), new LoadAssetCallbacks(
                 delegate (string assetName, object asset, float duration, object data)
                 {
-                    diamondEffect = GameObject.Instantiate((GameObject)asset, transform);
+                    if (Available)
+                    {
+                        diamondEffect = GameObject.Instantiate((GameObject)asset, transform);
+                    }
                 }
             ));
         }
@@ -111,8 +118,8 @@ namespace LorleVan
                 increase = false;
             }else if (diff == 0)
             {
-                StopCoroutine(diamondCoroutine);
-                yield return null;
+                DiamondText.text = orgDiamond.ToString();
+                yield break;
             }
             else
             {
@@ -214,8 +221,8 @@ namespace LorleVan
             }
             else if (diff == 0)
             {
-                StopCoroutine(coinCoroutine);
-                yield return null;
+                CoinText.text = orgCoin.CustomString();
+                yield break;
             }
             else
             {

@@ -40,16 +40,21 @@ namespace LorleVan
             foreach (DRScene item in datas)
             {
                 // Each row loads the item asset on its own, and callbacks add to Items in
-                // completion order, which can differ from table order.
+                // completion order, which can differ from table order. A load that completes after
+                // the form closed, or for an earlier opening, adds no item.
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Button_Scene"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
                     {
+                        if (!Available || data != Items)
+                        {
+                            return;
+                        }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         SwitchSceneItem sceneItem = itemObj.GetComponent<SwitchSceneItem>();
                         sceneItem.SetData(item.Id);
                         Items.Add(itemObj);
                     }
-                ));
+                ), Items);
 
             }
 
@@ -119,8 +124,7 @@ namespace LorleVan
             base.OnClose(userData);
 
             GameEntry.Event.Unsubscribe(SceneItemEvent.EventId, OnItemEvent);
-            // Items still loading when the form closes are not in this list yet and are not
-            // destroyed here.
+            // Items still loading when the form closes are never made, so this list holds them all.
             foreach (GameObject item in Items)
             {
                 Destroy(item);

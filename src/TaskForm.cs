@@ -31,7 +31,8 @@ namespace LorleVan
 
             GameEntry.Event.Subscribe(TaskItemEvent.EventId, OnItemEvent);
             // Keys 1 to 4 match the numeric TaskType values, which OnItemEvent relies on when it
-            // removes a finished type's entry.
+            // removes a finished type's entry. Each load carries this opening's dictionary, so one
+            // that completes after a close, or for an earlier opening, adds no row.
             Items = new Dictionary<int, GameObject>(4);
 
             // count is raised when the load is requested, not when it completes, so the completed
@@ -44,12 +45,16 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
                     {
+                        if (!Available || data != Items)
+                        {
+                            return;
+                        }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task11);
                         Items.Add(1, itemObj);
                     }
-                ));
+                ), Items);
 
                 count++;
             }
@@ -60,12 +65,16 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
                     {
+                        if (!Available || data != Items)
+                        {
+                            return;
+                        }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task22);
                         Items.Add(2, itemObj);
                     }
-                ));
+                ), Items);
 
                 count++;
             }
@@ -76,12 +85,16 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
                     {
+                        if (!Available || data != Items)
+                        {
+                            return;
+                        }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task33);
                         Items.Add(3, itemObj);
                     }
-                ));
+                ), Items);
 
                 count++;
             }
@@ -92,12 +105,16 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
                     {
+                        if (!Available || data != Items)
+                        {
+                            return;
+                        }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task44);
                         Items.Add(4, itemObj);
                     }
-                ));
+                ), Items);
 
                 count++;
             }
