@@ -37,6 +37,7 @@ namespace LorleVan
         BigInteger startCoinCnt;
         private DateTime EarningCounterDownTime;
         Coroutine earningCoroutine;
+        Coroutine coinCoroutine;
 
         private GameObject BonusObject;
         private Coroutine bonusCoroutine;
@@ -275,8 +276,8 @@ namespace LorleVan
             }
             else if(diff == 0)
             {
-                StopCoroutine(UpdateCoinsCo(0.5f));
-                yield return null;
+                CoinText.text = tagCoin.CustomString();
+                yield break;
             }
             else
             {
@@ -313,8 +314,11 @@ namespace LorleVan
 
         private void UpdateCoinText()
         {
-            StopCoroutine(UpdateCoinsCo(.5f));
-            StartCoroutine(UpdateCoinsCo(.5f));
+            if (coinCoroutine != null)
+            {
+                StopCoroutine(coinCoroutine);
+            }
+            coinCoroutine = StartCoroutine(UpdateCoinsCo(.5f));
         }
         private void UpdateLevelText()
         {

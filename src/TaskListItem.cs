@@ -72,6 +72,13 @@ namespace LorleVan
             // Hidden first so a reused row does not keep the scene icon of an earlier upgrade
             // task. Only the upgrade branch shows it again.
             ImgScene.gameObject.SetActive(false);
+            // Likewise the model and the transparent icon of an earlier burger task; only the
+            // burger branch sets them again.
+            if (dynBurger != null)
+            {
+                GameObject.Destroy(dynBurger);
+            }
+            ImgIcon.color = Color.white;
             if (task.RewardType == TaskRewardType.Coin)
             {
                 // Sprites load asynchronously. The callback receives the loaded asset as its
@@ -173,13 +180,6 @@ namespace LorleVan
             }
             else if (task.TaskType == TaskType.BurgerLevelTask)
             {
-                // Removes the model left by an earlier burger task so a reused row does not stack
-                // models under the icon.
-                if (dynBurger != null)
-                {
-                    GameObject.Destroy(dynBurger);
-                }
-
                 Color burgerColor;
                 ColorUtility.TryParseHtmlString("#6497f4", out burgerColor);
                 ImgType.color = burgerColor;
