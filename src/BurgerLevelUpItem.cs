@@ -74,6 +74,8 @@ namespace LorleVan
             {
                 DRBurger next = burger.NextLevel(distance);
                 NextPriceText.text = next.Price.CustomString();
+                NextPriceText.gameObject.SetActive(true);
+                PriceArrow.gameObject.SetActive(true);
                 // Making time improves by going down, so the difference is current minus next. The
                 // 0.0001 margin keeps float noise from counting as a change. Example: 2.50 to 2.40
                 // shows the arrow and "2.40".
@@ -120,21 +122,34 @@ namespace LorleVan
                     OutletBootsText.gameObject.SetActive(true);
                 }
                 // A stat that does not improve at the previewed level shows its boots text
-                // instead, formatted from the row returned here, e.g. "Lv.15".
+                // instead, formatted from the row returned here, e.g. "Lv.15"; with no such row
+                // later, the boots text is hidden.
                 DRBurger makingTimeBoots = burger.NextMakingTimeBoots();
                 if(makingTimeBoots != null)
                 {
                     MakingTimeBootsText.text = string.Format("Lv.{0}", makingTimeBoots.Level);
+                }
+                else
+                {
+                    MakingTimeBootsText.gameObject.SetActive(false);
                 }
                 DRBurger transSpeedBoots = burger.NextTransSpeedBoots();
                 if (transSpeedBoots != null)
                 {
                     TransSpeedBootsText.text = string.Format("Lv.{0}", transSpeedBoots.Level);
                 }
+                else
+                {
+                    TransSpeedBootsText.gameObject.SetActive(false);
+                }
                 DRBurger outletBoots = burger.NextOutletBoots();
                 if (outletBoots != null)
                 {
                     OutletBootsText.text = string.Format("Lv.{0}", outletBoots.Level);
+                }
+                else
+                {
+                    OutletBootsText.gameObject.SetActive(false);
                 }
             }
             // Current values are written on every call, whatever the distance.

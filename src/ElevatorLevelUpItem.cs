@@ -57,6 +57,10 @@ namespace LorleVan
                 DRElevator next = elevator.NextLevel(distance);
                 NextStorageText.text = next.Storage.CustomString();
                 NextSpeedText.text = next.LoadSpeed.CustomString();
+                NextStorageText.gameObject.SetActive(true);
+                NextSpeedText.gameObject.SetActive(true);
+                StorageArrow.gameObject.SetActive(true);
+                SpeedArrow.gameObject.SetActive(true);
                 // Move speed counts as improved only above a 0.0001 margin, so equal values fall
                 // through to the boots text.
                 if(next.MoveSpeed - elevator.MoveSpeed > 0.0001)
@@ -72,11 +76,16 @@ namespace LorleVan
                     TransArrow.gameObject.SetActive(false);
                     MoveSpeedBootsText.gameObject.SetActive(true);
                 }
-                // The boots text shows "Lv.N" for the elevator row returned here.
+                // The boots text shows "Lv.N" for the elevator row returned here, and is hidden
+                // when there is none.
                 DRElevator moveSpeedBoots = elevator.NextMoveSpeedBoots();
                 if (moveSpeedBoots != null)
                 {
                     MoveSpeedBootsText.text = string.Format("Lv.{0}", moveSpeedBoots.Level);
+                }
+                else
+                {
+                    MoveSpeedBootsText.gameObject.SetActive(false);
                 }
             }
             StorageText.text = elevator.Storage.CustomString();

@@ -773,9 +773,8 @@ namespace LorleVan
                 if (Burger != null)
                 {
                     var dt = GameEntry.DataTable.GetDataTable<DRBurger>();
-                    // The Max walk takes rows in table order and does not filter by SceneId, while
-                    // the cost sum below does.
-                    var bs = dt.GetDataRows(p => p.BurgerType == Burger.BurgerType && p.Level > Burger.Level );
+                    // The Max walk takes this venue's rows in table order, as the cost sum below does.
+                    var bs = dt.GetDataRows(p => p.BurgerType == Burger.BurgerType && p.SceneId == Burger.SceneId && p.Level > Burger.Level );
                     BigInteger price = 0;
                     int index1 = 0;
                     for (int i = 0; i < bs.Length; i++)
@@ -853,7 +852,7 @@ namespace LorleVan
             {
                 if (Burger != null)
                 {
-                    var burgers = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == Burger.BurgerType && p.Level > Burger.Level && p.Level <= Burger.Level + dis);
+                    var burgers = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == Burger.BurgerType && p.SceneId == Burger.SceneId && p.Level > Burger.Level && p.Level <= Burger.Level + dis);
                     foreach (var item in burgers)
                     {
                         cost += item.UpgradeCost;

@@ -75,12 +75,18 @@ namespace LorleVan
             }
             else
             {
-                // Load capacity, load speed and order speed texts are set every time, but their
-                // visibility is never turned back on here after a zero-distance call hid them.
+                // Load capacity, load speed and order speed texts are set and shown every time,
+                // also after a zero-distance call hid them.
                 var next = res.NextLevel(distance);
                 NextLoadCapText.text = next.LoadCapacity.CustomString();
                 NextLoadSpeedText.text = next.LoadSpeed.CustomString();
                 NextOrderSpeedText.text = next.OrderSpeed.CustomString();
+                NextLoadCapText.gameObject.SetActive(true);
+                NextLoadSpeedText.gameObject.SetActive(true);
+                NextOrderSpeedText.gameObject.SetActive(true);
+                LoadCapArrow.gameObject.SetActive(true);
+                LoadSpeedArrow.gameObject.SetActive(true);
+                OrderSpeedArrow.gameObject.SetActive(true);
 
                 // The tolerance keeps float noise from showing as a speed gain; when there is no
                 // real gain, the level of the next speed boost is shown instead.
@@ -114,16 +120,24 @@ namespace LorleVan
                 }
 
                 var boots = res.NextMoveSpeedBoots();
-                // If there is no next boost level, the boots label keeps its earlier text.
+                // If there is no next boost level, the boots label is hidden.
                 if (boots != null)
                 {
                     MoveSpeedBootsText.text = string.Format("Lv.{0}", boots.Level);
+                }
+                else
+                {
+                    MoveSpeedBootsText.gameObject.SetActive(false);
                 }
 
                 var boots2 = res.NextServiceNumBoots();
                 if (boots2 != null)
                 {
                     WaiterNumBootsText.text = string.Format("Lv.{0}", boots2.Level);
+                }
+                else
+                {
+                    WaiterNumBootsText.gameObject.SetActive(false);
                 }
             }
 
