@@ -19,8 +19,8 @@ namespace LorleVan
 
 
         /// <summary>
-        /// Typed as object, so receivers must cast it. It is null unless the sender sets it, and
-        /// Clear keeps the old value.
+        /// Typed as object, so receivers must cast it. It is null unless the sender sets it; Clear
+        /// resets it when the event goes back to the pool.
         /// </summary>
         public object ExtraData { get; set; }
 
@@ -32,6 +32,8 @@ namespace LorleVan
 
         public override void Clear()
         {
+            EventType = default(CommonEventType);
+            ExtraData = null;
         }
     }
 }

@@ -22,6 +22,8 @@ namespace LorleVan
         Vector3 orgPos;
         bool uping;
         Coroutine moveCoroutine;
+        // The sorting shift SetOrder and ResetOrder have applied since the show; OnHide takes it off.
+        int orderShift;
 
         BigInteger needPrice;
 
@@ -245,16 +247,17 @@ namespace LorleVan
 
         void SetOrder()
         {
-            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>(true);
 
             // Waiter 0 draws in front (+10) and waiter 1 behind (-20). ResetOrder takes 10 more
-            // off, and OnHide adds 30 back for index 1, so both return to their start values.
+            // off, and OnHide takes off what is left, so both return to their start values.
             if (WaiterIndex == 0)
             {
                 foreach (var item in spites)
                 {
                     item.sortingOrder += 10;
                 }
+                orderShift += 10;
             }
             else if (WaiterIndex == 1)
             {
@@ -262,17 +265,19 @@ namespace LorleVan
                 {
                     item.sortingOrder -= 20;
                 }
+                orderShift -= 20;
             }
         }
 
         void ResetOrder()
         {
-            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>(true);
 
             foreach (var item in spites)
             {
                 item.sortingOrder -= 10;
             }
+            orderShift -= 10;
         }
 
         protected override void OnHide(object userData)
@@ -288,16 +293,17 @@ namespace LorleVan
 
             transform.position = orgPos;
 
-            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>();
-            // Balances SetOrder's -20 and ResetOrder's -10 for waiter 1, so the pooled entity
-            // reuses its original sorting.
-            if (WaiterIndex == 1)
+            SpriteRenderer[] spites = GetComponentsInChildren<SpriteRenderer>(true);
+            // Balances what SetOrder and ResetOrder applied (-30 for waiter 1 after going home,
+            // none for a VIP), so the pooled entity reuses its original sorting.
+            if (orderShift != 0)
             {
                 foreach (var item in spites)
                 {
-                    item.sortingOrder += 30;
+                    item.sortingOrder -= orderShift;
                 }
             }
+            orderShift = 0;
         }
     }
 }

@@ -282,6 +282,7 @@ namespace LorleVan
 
                         Manager.SetActive(true);
                         UnlockManagerButton.interactable = false;
+                        AddManagerImage.gameObject.SetActive(false);
                         IconImage.gameObject.SetActive(true);
                     });
                 }

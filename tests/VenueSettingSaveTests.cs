@@ -102,6 +102,13 @@ namespace LorleVan.Tests
             Game.Tap("CustomerButton");
             Engine.Run(15f);
             Assert.Equal(10, GameEntry.PersistentData.GetCoinCount());
+
+            // A customer still queuing when its venue goes is hidden with its sorting back at the start.
+            Game.Tap("CustomerButton");
+            Engine.Run(2f);
+            SwitchTo(2);
+            Assert.All(Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Customer>(true)).SelectMany(c => c.GetComponentsInChildren<SpriteRenderer>(true)),
+                r => Assert.Equal(0, r.sortingOrder));
         }
 
         [Fact]
