@@ -22,8 +22,7 @@ namespace LorleVan
                 return;
             }
 
-            // 100 is the load priority passed to the framework's config loader.
-            configComponent.LoadConfig(configName, AssetUtility.GetConfigAsset(configName), 100, userData);
+            configComponent.LoadConfig(configName, AssetUtility.GetConfigAsset(configName), Constant.AssetPriority.ConfigAsset, userData);
         }
     }
 }

@@ -50,7 +50,7 @@ namespace LorleVan
             LevelButton.onClick.RemoveAllListeners();
             LevelButton.onClick.AddListener(() =>
             {
-                SoundExtension.PlaySound(GameEntry.Sound, 5);
+                SoundExtension.PlaySound(GameEntry.Sound, Constant.Sound.ButtonTap);
                 int level = GameEntry.PersistentData.GetPlayerLevel();
                 // Level 200 is the cap. At or above it, the click only plays the sound.
                 if (level >= 200)
@@ -93,7 +93,7 @@ namespace LorleVan
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
-                SoundExtension.PlaySound(GameEntry.Sound, 5);
+                SoundExtension.PlaySound(GameEntry.Sound, Constant.Sound.ButtonTap);
                 GameEntry.UI.OpenUIForm(formId);
             });
         }

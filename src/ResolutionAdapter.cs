@@ -48,12 +48,12 @@ namespace LorleVan
 
             // Wider screens keep a scale of 1. Only narrower screens shrink, and both axes use the
             // same factor.
-            if (CameraWidth > 10.8f)
+            if (CameraWidth > DesignCameraWidth)
             {
             }
             else
             {
-                HorizontalScale = CameraWidth / 10.8f;
+                HorizontalScale = CameraWidth / DesignCameraWidth;
                 VerticalScale = HorizontalScale;
             }
         }

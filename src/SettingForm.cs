@@ -102,19 +102,19 @@ namespace LorleVan
             //bind events
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(()=>{
-                GameEntry.Sound.PlaySound(5, null, null);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap, null, null);
                 AnimateClose();
                 });
 
             SoundButton.onClick.RemoveAllListeners();
             SoundButton.onClick.AddListener(()=>{
-                GameEntry.Sound.PlaySound(5, null, null);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap, null, null);
                 ToggleSound();
             });
 
             MusicButton.onClick.RemoveAllListeners();
             MusicButton.onClick.AddListener(()=>{
-                GameEntry.Sound.PlaySound(5, null, null);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap, null, null);
                 ToggleMusic();
             });
 

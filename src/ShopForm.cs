@@ -152,7 +152,7 @@ namespace LorleVan
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 Close();
             });
 
@@ -161,7 +161,7 @@ namespace LorleVan
             NPGiftButton.onClick.RemoveAllListeners();
             NPGiftButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 bool bought = GameEntry.PersistentData.GetNewPlayerGiftFlag();
                 if (!bought)
                 {
@@ -183,7 +183,7 @@ namespace LorleVan
             NoAdButton.onClick.RemoveAllListeners();
             NoAdButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 bool bought = GameEntry.PersistentData.GetNewPlayerGiftFlag();
                 var noad = GameEntry.PersistentData.NoAdFlag();
                 if (!bought && !noad)
@@ -223,7 +223,7 @@ namespace LorleVan
             FreeDiamondButton.onClick.RemoveAllListeners();
             FreeDiamondButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 if (FreeDiamondCdSlider.gameObject.activeSelf)
                     return;
                 manager.ShowRewardVideo(this, AdType.FreeDiamond);
@@ -236,22 +236,22 @@ namespace LorleVan
             UpdateDiamondStatus();
             DiamondButton1.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 DiamondButtonClicked(1);
             });
             DiamondButton2.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 DiamondButtonClicked(2);
             });
             DiamondButton3.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 DiamondButtonClicked(3);
             });
             DiamondButton4.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 DiamondButtonClicked(4);
             });
 
@@ -340,7 +340,7 @@ namespace LorleVan
                 LobbyButton.onClick.RemoveAllListeners();
                 LobbyButton.onClick.AddListener(() =>
                 {
-                    GameEntry.Sound.PlaySound(5);
+                    GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                     manager.BuyProduct("burger.tapper.manager.1");
                     manager.IAPTry.goods = "lobbyManager";
                     manager.SendEvent(SDKStatisticsEventType.IAPTry);
@@ -360,7 +360,7 @@ namespace LorleVan
                 DutyButton.onClick.RemoveAllListeners();
                 DutyButton.onClick.AddListener(() =>
                 {
-                    GameEntry.Sound.PlaySound(5);
+                    GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                     manager.BuyProduct("burger.tapper.manager.2");
                     manager.IAPTry.goods = "dutyManager";
                     manager.SendEvent(SDKStatisticsEventType.IAPTry);
@@ -378,7 +378,7 @@ namespace LorleVan
             SelectedButton.onClick.RemoveAllListeners();
             SelectedButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 SelectedPanel.gameObject.SetActive(true);
                 SelectedButton.GetComponent<Image>().color = new Color(241/255f, 106/255f, 28/255f, 1);
                 SelectedButton.transform.Find("Image_Color").gameObject.GetComponent<Image>().color = new Color(1f, 183/255f, 27/255f, 1);
@@ -395,7 +395,7 @@ namespace LorleVan
             ShopButton.onClick.RemoveAllListeners();
             ShopButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 SelectedPanel.gameObject.SetActive(false);
                 ShopPanel.gameObject.SetActive(true);
                 Color color;
@@ -530,7 +530,7 @@ namespace LorleVan
             LowCoinButton.onClick.RemoveAllListeners();
             LowCoinButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 int diamonds = GameEntry.PersistentData.GetDiamondCount();
                 int costDiamonds = int.Parse(LowCoinPriceText.text);
                 manager.DiamondTry.goods = "coinLow";
@@ -566,7 +566,7 @@ namespace LorleVan
             HighCoinButton.onClick.RemoveAllListeners();
             HighCoinButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 int diamonds = GameEntry.PersistentData.GetDiamondCount();
                 int costDiamonds = int.Parse(HighCoinPriceText.text);
                 manager.DiamondTry.goods = "coinHigh";
@@ -648,7 +648,7 @@ namespace LorleVan
 
             if (diff > 0)
             {
-                PlaySound(1);
+                PlaySound(Constant.Sound.GotDiamond);
             }
             diamondCoroutine = StartCoroutine(AddDiamondCo(0.5f, orgDiamond, diff));
             GameEntry.PersistentData.SetDiamondCount(orgDiamond + diff);
@@ -753,7 +753,7 @@ namespace LorleVan
             SuperBurgerButton.onClick.RemoveAllListeners();
             SuperBurgerButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 int sbLevel = GameEntry.PersistentData.GetSuperBurgerLevel();
                 DRSuperBurgerLevel currLevelData = GameEntry.DataTable.GetDataTable<DRSuperBurgerLevel>().GetDataRow(sbLevel);
                 DRSuperBurgerLevel nextLevel = currLevelData.NextLevel();
@@ -838,7 +838,7 @@ namespace LorleVan
             VipLevelButton.onClick.RemoveAllListeners();
             VipLevelButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 int vipLevel = GameEntry.PersistentData.GetVipLevel();
                 DRVipLevel currLevelData = GameEntry.DataTable.GetDataTable<DRVipLevel>().GetDataRow(vipLevel);
                 DRVipLevel nextLevel = currLevelData.NextLevel();
@@ -974,25 +974,25 @@ namespace LorleVan
             EarningButton1.onClick.RemoveAllListeners();
             EarningButton1.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 BuyEarning(1);
             });
             EarningButton2.onClick.RemoveAllListeners();
             EarningButton2.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 BuyEarning(2);
             });
             EarningButton3.onClick.RemoveAllListeners();
             EarningButton3.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 BuyEarning(3);
             });
             EarningButton4.onClick.RemoveAllListeners();
             EarningButton4.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 BuyEarning(4);
             });
         }
@@ -1204,7 +1204,7 @@ namespace LorleVan
                         DRDiamond diamond = GameEntry.DataTable.GetDataTable<DRDiamond>().GetDataRow(dr.Id);
                         if (diamond != null)
                         {
-                            PlaySound(1);
+                            PlaySound(Constant.Sound.GotDiamond);
                             diamondEffect.transform.SetParent(transform, false);
                             if (pId == "burger.tapper.diamond.1")
                             {
@@ -1420,7 +1420,7 @@ namespace LorleVan
                         SliderText.text = CounterDownTime.ToString("HH:mm:ss");
                         FreeDiamondPanel.gameObject.SetActive(false);
                         DRParam dr = GameEntry.DataTable.GetDataTable<DRParam>().GetDataRow(p => p.Name == "Shop_FreeDiamonds_Quantity");
-                        PlaySound(1);
+                        PlaySound(Constant.Sound.GotDiamond);
                         AddDiamond(int.Parse(dr.Value));
                         UIExtension.OpenUIForm(GameEntry.UI, UIFormId.TipMessageForm, new ObjectPair(false, int.Parse(dr.Value)));
                         manager.RAdSource.from = "freeGems";

@@ -59,7 +59,7 @@ namespace LorleVan
             CloseButton.onClick.RemoveAllListeners();
             CloseButton.onClick.AddListener(delegate()
             {
-                GameEntry.Sound.PlaySound(5, null, null);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap, null, null);
 
                 Close();
             });
@@ -184,7 +184,7 @@ namespace LorleVan
 
                 move.Play(tagTransform);
 
-                PlaySound(1);
+                PlaySound(Constant.Sound.GotDiamond);
             }
 
             // The start value is read before saving, and any running animation is stopped first,
@@ -273,7 +273,7 @@ namespace LorleVan
                     move.Play(tagTransform);
                 }
 
-                PlaySound(11);
+                PlaySound(Constant.Sound.TaskCoin);
             }
 
             var orgCoin = GameEntry.PersistentData.GetCoinCount();

@@ -95,7 +95,7 @@ namespace LorleVan
             coinButton.onClick.RemoveAllListeners();
             coinButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 BigInteger coins = GameEntry.PersistentData.GetCoinCount();
                 if (coins < mScene.Price)
                 {
@@ -110,13 +110,13 @@ namespace LorleVan
             adButton.onClick.RemoveAllListeners();
             adButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 Global.SDKManager.GetComponent<NORTETECManager>().ShowRewardVideo(this, AdType.UnlockScene);
             });
             ItemButton.onClick.RemoveAllListeners();
             ItemButton.onClick.AddListener(() =>
             {
-                GameEntry.Sound.PlaySound(5);
+                GameEntry.Sound.PlaySound(Constant.Sound.ButtonTap);
                 FireEvent(SceneItemEvent.SceneItemEventType.SwitchScene);
             });
         }

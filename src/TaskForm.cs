@@ -52,7 +52,7 @@ namespace LorleVan
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task11);
-                        Items.Add(1, itemObj);
+                        Items.Add((int)TaskType.PlayerLevelTask, itemObj);
                     }
                 ), Items);
 
@@ -72,7 +72,7 @@ namespace LorleVan
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task22);
-                        Items.Add(2, itemObj);
+                        Items.Add((int)TaskType.FunctionLevelTask, itemObj);
                     }
                 ), Items);
 
@@ -92,7 +92,7 @@ namespace LorleVan
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task33);
-                        Items.Add(3, itemObj);
+                        Items.Add((int)TaskType.BurgerLevelTask, itemObj);
                     }
                 ), Items);
 
@@ -112,7 +112,7 @@ namespace LorleVan
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
                         item.SetData(task44);
-                        Items.Add(4, itemObj);
+                        Items.Add((int)TaskType.SpecialTask, itemObj);
                     }
                 ), Items);
 
