@@ -90,7 +90,7 @@ namespace LorleVan
                     // shows below full; e.g. 300s granted, 120s elapsed, cap 600 gives 180/600 =
                     // 0.3.
                     Slider.value = (duration - (float) span.TotalSeconds) / mMaxAddSec;
-                    int remain = (int) duration - (int)span.TotalSeconds;
+                    int remain = duration - (int)span.TotalSeconds;
                     CounterDownText.text = String.Format("{0:D2}:{1:D2}",
                         remain / 60, remain % 60);
                     

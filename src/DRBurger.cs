@@ -161,10 +161,7 @@ namespace LorleVan
         {
             // Rows are ordered by Id, not Level, so this relies on ids rising with level within a
             // type; the current level counts as its own previous boots.
-            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.BurgerType == this.BurgerType && p.Level <= this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id).LastOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level <= this.Level && p.Boots).OrderBy(p => p.Id).LastOrDefault();
         }
 
         /// <summary>
@@ -174,10 +171,7 @@ namespace LorleVan
         {
             // Strictly above the current level, so a boots row never finds itself; returns null
             // past the last boots of the type.
-            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.BurgerType == this.BurgerType && p.Level > this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id).FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level > this.Level && p.Boots).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>
@@ -187,8 +181,7 @@ namespace LorleVan
         {
             // First later row that is faster to make, e.g. time 2.0 at level 5 finds the first row
             // with time below 2.0 after level 5.
-            var rows = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level > this.Level && p.MakingTime < this.MakingTime).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level > this.Level && p.MakingTime < this.MakingTime).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>
@@ -197,8 +190,7 @@ namespace LorleVan
         public DRBurger NextTransSpeedBoots()
         {
             // Here a larger value counts as a boost, unlike making time where smaller is better.
-            var rows = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level > this.Level && p.TransSpeed > this.TransSpeed).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRows(p => p.BurgerType == this.BurgerType && p.Level > this.Level && p.TransSpeed > this.TransSpeed).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>

@@ -106,11 +106,7 @@ namespace LorleVan
         public DRElevator NextBoots()
         {
             // Ordered by Id, which assumes ids rise with level inside a scene.
-            var rows = GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.SceneId == this.SceneId && p.Level > this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.Boots).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>
@@ -119,11 +115,7 @@ namespace LorleVan
         public DRElevator PreviousBoots()
         {
             // Includes the current level, so a boots row returns itself.
-            var rows = GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.SceneId == this.SceneId && p.Level <= this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id);
-            return rows.LastOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == this.SceneId && p.Level <= this.Level && p.Boots).OrderBy(p => p.Id).LastOrDefault();
         }
 
         /// <summary>
@@ -132,8 +124,7 @@ namespace LorleVan
         public DRElevator NextMoveSpeedBoots()
         {
             // Finds the first later level with a higher move speed than this one.
-            var rows = GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.MoveSpeed > this.MoveSpeed).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.MoveSpeed > this.MoveSpeed).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>

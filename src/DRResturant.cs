@@ -118,8 +118,7 @@ namespace LorleVan
         {
             // Returns the first later level in the same scene with a higher move speed, ordered by
             // Id.
-            var rows = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.MoveSpeed > this.MoveSpeed).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.MoveSpeed > this.MoveSpeed).OrderBy(p => p.Id).FirstOrDefault();
         }
 
         /// <summary>
@@ -128,8 +127,7 @@ namespace LorleVan
         public DRResturant NextServiceNumBoots()
         {
             // Same search, but on the number of customers served.
-            var rows = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.ServiceNum > this.ServiceNum).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level > this.Level && p.ServiceNum > this.ServiceNum).OrderBy(p => p.Id).FirstOrDefault();
         }
 
  
@@ -159,11 +157,7 @@ namespace LorleVan
         public DRResturant NextBoots()
         {
             // Search is strictly above the current level; returns null past the last boots row.
-            var rows = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.SceneId == this.SceneId && p.Level >this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id);
-            return rows.FirstOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level >this.Level && p.Boots).OrderBy(p => p.Id).FirstOrDefault();
         }
         
         /// <summary>
@@ -172,11 +166,7 @@ namespace LorleVan
         public DRResturant PreviousBoots()
         {
             // The current level is included, so a boots row returns itself.
-            var rows = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => {
-                bool isBoots = true;
-                return p.SceneId == this.SceneId && p.Level <=this.Level && p.Boots == isBoots;
-            }).OrderBy(p => p.Id);
-            return rows.LastOrDefault();
+            return GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == this.SceneId && p.Level <=this.Level && p.Boots).OrderBy(p => p.Id).LastOrDefault();
         }
         
         /// <summary>

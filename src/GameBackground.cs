@@ -545,7 +545,7 @@ namespace LorleVan
         private void OnObjectReady(object sender, GameEventArgs e)
         {
             ObjectReadyEvent ie = (ObjectReadyEvent)e;
-            if ((int)ie.Type == (int)ObjectReadyEvent.ObjectType.Box)
+            if (ie.Type == ObjectReadyEvent.ObjectType.Box)
             {
                 BurgerBox box = (BurgerBox)sender;
                 bool locked = GameEntry.PersistentData.BurgerLocked(box.DRBurger.BurgerType);

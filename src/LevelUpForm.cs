@@ -132,8 +132,7 @@ namespace LorleVan
         private void SendEvent(bool adShown)
         {
             var lEvent = ReferencePool.Acquire<CommonEvent>();
-            // Boxes the flag as a bool object for ExtraData.
-            lEvent.ExtraData = adShown ? (object)true : (object)false;
+            lEvent.ExtraData = adShown;
             lEvent.EventType = CommonEventType.GotLevelBonus;
             GameEntry.Event.Fire(this, lEvent);
 

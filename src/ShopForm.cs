@@ -8,7 +8,6 @@ using DG.Tweening;
 using GameFramework;
 using GameFramework.Event;
 using GameFramework.Resource;
-using UIExtension = LorleVan.UIExtension;
 
 namespace LorleVan
 {

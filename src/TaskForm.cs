@@ -135,7 +135,7 @@ namespace LorleVan
             var task = ((TaskItemEvent)e).Task;
 
             NORTETECManager SDK = Global.SDKManager.GetComponent<NORTETECManager>();
-            SDK.Task.type = (int)task.Id;
+            SDK.Task.type = task.Id;
             SDK.Task.playerlevel = GameEntry.PersistentData.GetPlayerLevel();
             SDK.SendEvent(SDKStatisticsEventType.Task);
 

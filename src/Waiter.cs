@@ -47,7 +47,7 @@ namespace LorleVan
             palletBurgerCnt = 0;
             orgX = this.transform.position.x;
             // Mirrors the bar's X scale once; running this again would undo it.
-            LoadingProgress.transform.transform.SetLocalScaleX(-1 * LoadingProgress.transform.localScale.x);
+            LoadingProgress.transform.SetLocalScaleX(-1 * LoadingProgress.transform.localScale.x);
 
             PalletBurgerList = new List<GameObject>(10);
 
