@@ -232,8 +232,7 @@ namespace LorleVan
             Level = int.Parse(data[index++]);
             SceneId = int.Parse(data[index++]);
             Name = data[index++];
-            string s = data[index++];
-            string[] arrayIds = s.Split(',');
+            string[] arrayIds = data[index++].Split(',');
             // Ids are comma-separated in one column; an empty cell makes int.Parse throw, so a
             // machine needs at least one material.
             MaterailIds = System.Array.ConvertAll(arrayIds, int.Parse);

@@ -251,9 +251,7 @@ namespace LorleVan
             // add image appears until the manager is hired.
             if (DRElevator.Level >= unlockManagerLevel)
             {
-                var flag = GameEntry.PersistentData.ElevatorUnlocked(0);
-
-                if (!flag)
+                if (!GameEntry.PersistentData.ElevatorUnlocked(0))
                 {
                     AddManagerImage.gameObject.SetActive(true);
                     ManagerLockedImage.gameObject.SetActive(false);

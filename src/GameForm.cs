@@ -298,8 +298,7 @@ namespace LorleVan
                     v = (int)(Mathf.Lerp(1, 0, 1-time / duration) * 100);
                 }
                 // Example: 1000 to 1500 at 0.25 s of 0.5 s gives v = 50 and shows 1250.
-                BigInteger tmp = diff * v / 100;
-                CoinText.text = (orgCoin + tmp).CustomString();
+                CoinText.text = (orgCoin + diff * v / 100).CustomString();
                 yield return new WaitForEndOfFrame();
             }
             CoinText.text = tagCoin.CustomString();

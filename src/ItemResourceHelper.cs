@@ -124,8 +124,7 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetEffectAssets("Burger_Point"),
                     new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        GameObject obj = asset as GameObject;
-                        CachedBurgerPoint = obj;
+                        CachedBurgerPoint = asset as GameObject;
                         callback(CachedBurgerPoint);
                     }));
             }
@@ -142,8 +141,7 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset("Assets/Game/Materials/BurgerBorder.mat", typeof(Material),
                     new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        Material mat = asset as Material;
-                        CachedGoldenMat = mat;
+                        CachedGoldenMat = asset as Material;
                         callback(CachedGoldenMat);
                     }));
             }

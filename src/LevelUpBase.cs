@@ -460,8 +460,7 @@ namespace LorleVan
                             DynamicIcon.sprite = null;
                             dynamicIconObject = Instantiate(go, DynamicIcon.transform);
                             var color = DynamicIcon.color;
-                            var color1 = new Color(color.r, color.g, color.b, 0);
-                            DynamicIcon.color = color1;
+                            DynamicIcon.color = new Color(color.r, color.g, color.b, 0);
 
 
 
@@ -664,8 +663,7 @@ namespace LorleVan
                         DynamicIcon.sprite = sp;
 
                         var color = DynamicIcon.color;
-                        var color1 = new Color(color.r, color.g, color.b, 1);
-                        DynamicIcon.color = color1;
+                        DynamicIcon.color = new Color(color.r, color.g, color.b, 1);
 
                     }));
                 }
@@ -739,8 +737,7 @@ namespace LorleVan
                         DynamicIcon.sprite = sp;
 
                         var color = DynamicIcon.color;
-                        var color1 = new Color(color.r, color.g, color.b, 1);
-                        DynamicIcon.color = color1;
+                        DynamicIcon.color = new Color(color.r, color.g, color.b, 1);
 
                     }));
                 }

@@ -169,8 +169,7 @@ namespace LorleVan
             // burgerId, so burgerId 0 finds no row.
             var level = GameEntry.PersistentData.GetBurgerLevel(burgerId > 0 ? burgerId : 101);
             var sid = GameEntry.PersistentData.GetCurrentLevel();
-            var burger = GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRow(p => p.Level == level && p.SceneId == sid && p.BurgerType == burgerId);
-            return burger;
+            return GameEntry.DataTable.GetDataTable<DRBurger>().GetDataRow(p => p.Level == level && p.SceneId == sid && p.BurgerType == burgerId);
         }
 
         void Update()

@@ -38,8 +38,7 @@ namespace LorleVan
                 return;
             }
 
-            Camera cam = Camera.main;
-            OrthoGraphicSize = cam.orthographicSize;
+            OrthoGraphicSize = Camera.main.orthographicSize;
 
             float ratio = (float)Screen.width / (float)Screen.height;
             // For example, size 9.6 on a 1080x2340 screen gives 19.2 * 0.4615 ≈ 8.86 width, and a

@@ -801,8 +801,7 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(currLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgSuperBurgerHigher.sprite = sprite;
+                        ImgSuperBurgerHigher.sprite = asset as Sprite;
                     }));
                 SuperBurgerButton.interactable = false;
                 ImgMaxPanel.gameObject.SetActive(true);
@@ -819,14 +818,12 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(currLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgSuperBurgerLower.sprite = sprite;
+                        ImgSuperBurgerLower.sprite = asset as Sprite;
                     }));
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(nextLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgSuperBurgerHigher.sprite = sprite;
+                        ImgSuperBurgerHigher.sprite = asset as Sprite;
                     }));
                 SuperBurgerPrice.text = $"{nextLevelData.Cost}";
             }
@@ -889,8 +886,7 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(currLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgVipHigher.sprite = sprite;
+                        ImgVipHigher.sprite = asset as Sprite;
                     }));
                 VipLevelButton.interactable = false;
                 ImgVipMaxPanel.gameObject.SetActive(true);
@@ -907,14 +903,12 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(currLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgVipLower.sprite = sprite;
+                        ImgVipLower.sprite = asset as Sprite;
                     }));
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(nextLevelData.Icon), typeof(Sprite), new LoadAssetCallbacks(
                     (assetName, asset, duration, userData) =>
                     {
-                        var sprite = asset as Sprite;
-                        ImgVipHigher.sprite = sprite;
+                        ImgVipHigher.sprite = asset as Sprite;
                     }));
                 VipPriceText.text = $"{nextLevelData.Cost}";
             }

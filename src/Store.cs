@@ -253,8 +253,7 @@ namespace LorleVan
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Image_Role_Server"), typeof(Sprite),
                 new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    var icon = (Sprite)asset;
-                    IconImage.sprite = icon;
+                    IconImage.sprite = (Sprite)asset;
                 }));
             }
         }
@@ -465,8 +464,7 @@ namespace LorleVan
                 // Level is the number of visible burgers, e.g. TotalPrice 300, LoadCapacity 100,
                 // factor 5: 300*5/(100*5)=3, giving 3 burgers; any nonzero value shows at least
                 // one.
-                var tmp = (this.TotalPrice * 5).DivideFloat(dr.LoadCapacity * this.showLevelFac);
-                level = (int)Math.Ceiling(tmp);
+                level = (int)Math.Ceiling((this.TotalPrice * 5).DivideFloat(dr.LoadCapacity * this.showLevelFac));
             }
 
             // Burger visibility is only redrawn when the level changes.

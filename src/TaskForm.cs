@@ -151,8 +151,7 @@ namespace LorleVan
                 SetDiamondEffectPosition(listItem.GetDiamondOrCoinTransform(), DiamondText.gameObject.GetComponentInChildren<Image>().rectTransform);
                 // RewardAmount goes through text to reach an int; Int32.Parse throws when the
                 // amount does not fit.
-                var tempS = task.RewardAmount.ToString();
-                AddDiamond(Int32.Parse(tempS));
+                AddDiamond(Int32.Parse(task.RewardAmount.ToString()));
             }
             if (task.TaskType == TaskType.SpecialTask)
             {

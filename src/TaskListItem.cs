@@ -86,16 +86,14 @@ namespace LorleVan
                 // SetData has returned.
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Coin_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                 {
-                    Sprite sprite = (Sprite)b;
-                    ImgReward.sprite = sprite;
+                    ImgReward.sprite = (Sprite)b;
                 }));
             }
             else
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Diamond_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                 {
-                    Sprite sprite = (Sprite)b;
-                    ImgReward.sprite = sprite;
+                    ImgReward.sprite = (Sprite)b;
                 }));
             }
 
@@ -103,8 +101,7 @@ namespace LorleVan
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                 {
-                    Sprite sprite = (Sprite)b;
-                    ImgIcon.sprite = sprite;
+                    ImgIcon.sprite = (Sprite)b;
                 }));
 
                 Color playerColor;
@@ -151,8 +148,7 @@ namespace LorleVan
                     ImgScene.gameObject.SetActive(true);
                     GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.SceneIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                     {
-                        Sprite sprite = (Sprite)b;
-                        ImgScene.sprite = sprite;
+                        ImgScene.sprite = (Sprite)b;
                     }));
                 }
 
@@ -193,8 +189,7 @@ namespace LorleVan
                 {
                     GameEntry.Resource.LoadAsset(AssetUtility.GetUIBurgerAssets(drBurgerPrefab.Prefab), typeof(GameObject), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                     {
-                        GameObject dynUIBurger = (GameObject)b;
-                        dynBurger = UnityEngine.GameObject.Instantiate(dynUIBurger, ImgIcon.transform);
+                        dynBurger = UnityEngine.GameObject.Instantiate((GameObject)b, ImgIcon.transform);
 
                         // The icon image is made transparent so only the model parented under it
                         // shows.
@@ -241,8 +236,7 @@ namespace LorleVan
                 {
                     GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                     {
-                        Sprite sprite = (Sprite)b;
-                        ImgIcon.sprite = sprite;
+                        ImgIcon.sprite = (Sprite)b;
                     }));
 
                     shownCount = GameEntry.PersistentData.GetVipShownCount();
@@ -251,8 +245,7 @@ namespace LorleVan
                 {
                     GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
                     {
-                        Sprite sprite = (Sprite)b;
-                        ImgIcon.sprite = sprite;
+                        ImgIcon.sprite = (Sprite)b;
                     }));
 
                     shownCount = GameEntry.PersistentData.GetSuperBurgerShownCnt();
