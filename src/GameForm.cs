@@ -121,9 +121,9 @@ namespace LorleVan
             // object.
             if (BonusObject == null)
             {
-                GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("B_Reward"), new LoadAssetCallbacks((a, b, c, d) =>
+                GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("B_Reward"), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    this.BonusObject = Instantiate<GameObject>(b as GameObject, transform);
+                    this.BonusObject = Instantiate<GameObject>(asset as GameObject, transform);
                     BonusObject.SetActive(true);
                     DOTweenPath path = BonusObject.GetComponentInChildren<DOTweenPath>();
                     // If the path finishes without a tap, the pickup is hidden and the next wait

@@ -412,9 +412,9 @@ namespace LorleVan
                 {
                     // The parameter panel loads asynchronously on first open. A non-init call
                     // before the callback has run finds dynamicList null.
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Burger"), typeof(GameObject), new LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Burger"), typeof(GameObject), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        GameObject go = (GameObject)b;
+                        GameObject go = (GameObject)asset;
 
                         dynamicList = Instantiate(go, transform.Find("Panel_Frame"));
 
@@ -450,9 +450,9 @@ namespace LorleVan
 
                     if (dynamicDr != null)
                     {
-                        GameEntry.Resource.LoadAsset(AssetUtility.GetUIBurgerAssets(dynamicDr.Prefab), typeof(GameObject), new LoadAssetCallbacks((a, b, c, d) =>
+                        GameEntry.Resource.LoadAsset(AssetUtility.GetUIBurgerAssets(dynamicDr.Prefab), typeof(GameObject), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                         {
-                            GameObject go = (GameObject)b;
+                            GameObject go = (GameObject)asset;
 
                             // The instantiated prefab replaces the sprite. The Image is made fully
                             // transparent, while its alpha is restored to 1 for elevator and
@@ -472,9 +472,9 @@ namespace LorleVan
             {
                 if (init)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Elevator"), typeof(GameObject), new LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Elevator"), typeof(GameObject), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        GameObject go = (GameObject)b;
+                        GameObject go = (GameObject)asset;
 
                         dynamicList = Instantiate(go, transform.Find("Panel_Frame"));
 
@@ -493,9 +493,9 @@ namespace LorleVan
             {
                 if (init)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Resturant"), typeof(GameObject), new LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Panel_Para_Resturant"), typeof(GameObject), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        GameObject go = (GameObject)b;
+                        GameObject go = (GameObject)asset;
 
                         dynamicList = Instantiate(go, transform.Find("Panel_Frame"));
 
@@ -656,9 +656,9 @@ namespace LorleVan
                 // changes with the target level.
                 if (init)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Elevator"), typeof(Sprite), new LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Elevator"), typeof(Sprite), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        Sprite sp = (Sprite)b;
+                        Sprite sp = (Sprite)asset;
 
                         DynamicIcon.sprite = sp;
 
@@ -730,9 +730,9 @@ namespace LorleVan
 
                 if (init)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Resturant"), typeof(Sprite), new LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Resturant"), typeof(Sprite), new LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        Sprite sp = (Sprite)b;
+                        Sprite sp = (Sprite)asset;
 
                         DynamicIcon.sprite = sp;
 

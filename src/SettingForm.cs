@@ -142,15 +142,15 @@ namespace LorleVan
                     LangItemsRequested = true;
                     foreach(var item in LanguageKeys)
                     {
-                        GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Language"), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                        GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Language"), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, data) =>
                            {
-                               if (!Available || d != LangItems)
+                               if (!Available || data != LangItems)
                                {
                                    return;
                                }
                                // Each callback captures its own loop variable, so every item
                                // receives the key it was requested for.
-                               GameObject go = Instantiate((GameObject)b, LanguageList.content);
+                               GameObject go = Instantiate((GameObject)asset, LanguageList.content);
 
                                LangItem item1 = go.GetComponent<LangItem>();
                                item1.SetData((string)item);
@@ -205,8 +205,8 @@ namespace LorleVan
         /// </summary>
         private void ChangeLanguage()
         { 
-            GameEntry.Resource.LoadAsset("Assets/Game/Localization/ChineseSimplified/Dictionaries/Default.xml", new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) => {
-                TextAsset dict = (TextAsset)b;
+            GameEntry.Resource.LoadAsset("Assets/Game/Localization/ChineseSimplified/Dictionaries/Default.xml", new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) => {
+                TextAsset dict = (TextAsset)asset;
                 System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
                 // With no resolver, external entities and DTDs referenced by the file are not
                 // fetched.

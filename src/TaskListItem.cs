@@ -84,24 +84,24 @@ namespace LorleVan
                 // Sprites load asynchronously. The callback receives the loaded asset as its
                 // second argument and assigns it whenever loading completes, which may be after
                 // SetData has returned.
-                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Coin_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Coin_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    ImgReward.sprite = (Sprite)b;
+                    ImgReward.sprite = (Sprite)asset;
                 }));
             }
             else
             {
-                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Diamond_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets("U_Icon_Diamond_1"), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    ImgReward.sprite = (Sprite)b;
+                    ImgReward.sprite = (Sprite)asset;
                 }));
             }
 
             if (task.TaskType == TaskType.PlayerLevelTask)
             {
-                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                 {
-                    ImgIcon.sprite = (Sprite)b;
+                    ImgIcon.sprite = (Sprite)asset;
                 }));
 
                 Color playerColor;
@@ -146,9 +146,9 @@ namespace LorleVan
                 if (task.SceneIcon.Length > 1)
                 {
                     ImgScene.gameObject.SetActive(true);
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.SceneIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.SceneIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        ImgScene.sprite = (Sprite)b;
+                        ImgScene.sprite = (Sprite)asset;
                     }));
                 }
 
@@ -187,9 +187,9 @@ namespace LorleVan
                 var drBurgerPrefab = GameEntry.DataTable.GetDataTable<DRBurgerPrefab>().GetDataRow((p) => p.BurgerId == task.TaskTagType && p.Level == task.TaskTagValue);
                 if (drBurgerPrefab != null)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIBurgerAssets(drBurgerPrefab.Prefab), typeof(GameObject), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUIBurgerAssets(drBurgerPrefab.Prefab), typeof(GameObject), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        dynBurger = UnityEngine.GameObject.Instantiate((GameObject)b, ImgIcon.transform);
+                        dynBurger = UnityEngine.GameObject.Instantiate((GameObject)asset, ImgIcon.transform);
 
                         // The icon image is made transparent so only the model parented under it
                         // shows.
@@ -234,18 +234,18 @@ namespace LorleVan
                 // Tag type 1 counts VIP shows; any other tag type counts super burger shows.
                 if (task.TaskTagType == 1)
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        ImgIcon.sprite = (Sprite)b;
+                        ImgIcon.sprite = (Sprite)asset;
                     }));
 
                     shownCount = GameEntry.PersistentData.GetVipShownCount();
                 }
                 else
                 {
-                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((a, b, c, d) =>
+                    GameEntry.Resource.LoadAsset(AssetUtility.GetUITextureAssets(task.TaskIcon), typeof(Sprite), new GameFramework.Resource.LoadAssetCallbacks((assetName, asset, duration, userData) =>
                     {
-                        ImgIcon.sprite = (Sprite)b;
+                        ImgIcon.sprite = (Sprite)asset;
                     }));
 
                     shownCount = GameEntry.PersistentData.GetSuperBurgerShownCnt();
