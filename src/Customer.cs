@@ -88,7 +88,7 @@ namespace LorleVan
             }           
         }
 
-        IEnumerator WalkToCo(float p, float duration, bool gohome)
+        IEnumerator WalkToCo(float targetX, float duration, bool gohome)
         {
             // A short delay before each walk starts.
             yield return new WaitForSeconds(0.1f);
@@ -98,19 +98,19 @@ namespace LorleVan
             // OnHide.
             Vector3 orgPos = transform.position;
 
-            PlayWalk(Mathf.Abs(orgPos.x - p), duration);
+            PlayWalk(Mathf.Abs(orgPos.x - targetX), duration);
 
             while (time < duration)
             {
                 time += Time.deltaTime;
-                float newX = Mathf.Lerp(orgPos.x, p, time / duration);
+                float newX = Mathf.Lerp(orgPos.x, targetX, time / duration);
                 transform.position = new Vector3(newX, transform.position.y, transform.position.z);
 
                 yield return new WaitForEndOfFrame();
             }
 
             // Snaps to the exact target, since the last lerp step can fall short or overshoot.
-            transform.position = new Vector3(p, transform.position.y, transform.position.z);
+            transform.position = new Vector3(targetX, transform.position.y, transform.position.z);
 
             CustomerEvent args = GameFramework.ReferencePool.Acquire<CustomerEvent>();
 
@@ -126,7 +126,7 @@ namespace LorleVan
             else
             {
                 // Moves that stop short of the buy point, such as queue steps, fire no event.
-                if(p >= BuyPointX)
+                if(targetX >= BuyPointX)
                 {
                     args.EventType = CustomerEvent.CustomerEventType.Ready;
                     GameEntry.Event.Fire(this, args);

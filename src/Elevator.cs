@@ -312,8 +312,8 @@ namespace LorleVan
                 Animation animation = Manager.GetComponent<Animation>();
                 animation.PlayQueued("W3_Push");
 
-                DOTweenAnimation hi = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Left");
-                hi.DORestartById("Roll_Left");
+                DOTweenAnimation stickTween = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Left");
+                stickTween.DORestartById("Roll_Left");
 
                 stickStatus = 0;
             }
@@ -326,8 +326,8 @@ namespace LorleVan
                 Animation animation = Manager.GetComponent<Animation>();
                 animation.PlayQueued("W3_Pull");
 
-                DOTweenAnimation hi = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Right");
-                hi.DORestartById("Roll_Right");
+                DOTweenAnimation stickTween = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Right");
+                stickTween.DORestartById("Roll_Right");
 
                 stickStatus = 2;
             }
@@ -344,8 +344,8 @@ namespace LorleVan
                 animation.Stop();
                 animation.PlayQueued("W3_Wait");
 
-                DOTweenAnimation hi = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Rewind");
-                hi.DORestartById("Roll_Rewind");
+                DOTweenAnimation stickTween = OperationStick.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Roll_Rewind");
+                stickTween.DORestartById("Roll_Rewind");
 
                 stickStatus = 1;
             }
@@ -362,23 +362,23 @@ namespace LorleVan
         //开门
         public void OpenDoor(Action<GameObject> callback)
         {
-            DOTweenAnimation hi = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Door_Open");
+            DOTweenAnimation doorTween = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Door_Open");
             // DOTween's OnComplete replaces the earlier callback on the same tween. It is set
             // before the restart so that only the latest caller is notified.
-            hi.tween.OnComplete(() => callback(gameObject));
-            hi.DORestartById("Door_Open");
+            doorTween.tween.OnComplete(() => callback(gameObject));
+            doorTween.DORestartById("Door_Open");
         }
 
         //关门(时机一定要控制好)
         public void CloseDoor(Action<GameObject> callback)
         {
-            DOTweenAnimation hi = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Left_Close");
-            DOTweenAnimation hi2 = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Right_Close");
+            DOTweenAnimation leftDoorTween = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Left_Close");
+            DOTweenAnimation rightDoorTween = GetComponentsInChildren<DOTweenAnimation>().FirstOrDefault(p => p.id == "Right_Close");
             // Only the left door's completion triggers the callback. The right door is restarted
             // alongside it and is expected to finish at the same time.
-            hi.tween.OnComplete(() => callback(gameObject));
-            hi.DORestartById("Left_Close");
-            hi2.DORestartById("Right_Close");
+            leftDoorTween.tween.OnComplete(() => callback(gameObject));
+            leftDoorTween.DORestartById("Left_Close");
+            rightDoorTween.DORestartById("Right_Close");
         }
 
 
@@ -388,16 +388,16 @@ namespace LorleVan
         /// <param name="callback"></param>
         public void BarrelOut(Action<GameObject> callback)
         {
-            DOTweenAnimation hi = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Out");
-            hi.tween.OnComplete(() =>
+            DOTweenAnimation barrelOutTween = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Out");
+            barrelOutTween.tween.OnComplete(() =>
             {
                 // The callback runs first, and then the funnel's active loop starts. BarrelIn
                 // rewinds that same loop after retracting.
                 callback(Barrel);
-                DOTweenAnimation hi2 = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Active");
-                hi2.DORestartById("Barrel_Active");
+                DOTweenAnimation barrelActiveTween = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Active");
+                barrelActiveTween.DORestartById("Barrel_Active");
             });
-            hi.DORestartById("Barrel_Out");
+            barrelOutTween.DORestartById("Barrel_Out");
         }
 
         /// <summary>
@@ -406,16 +406,16 @@ namespace LorleVan
         /// <param name="callback"></param>
         public void BarrelIn(Action<GameObject> callback)
         {
-            DOTweenAnimation hi = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_In");
-            hi.tween.OnComplete(() =>
+            DOTweenAnimation barrelInTween = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_In");
+            barrelInTween.tween.OnComplete(() =>
             {
                 callback(Barrel);
-                DOTweenAnimation hi2 = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Active");
+                DOTweenAnimation barrelActiveTween = Barrel.GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Barrel_Active");
                 // Rewinding puts the active loop back to its start pose, so the next BarrelOut
                 // restarts it cleanly.
-                hi2.DORewind();
+                barrelActiveTween.DORewind();
             });
-            hi.DORestartById("Barrel_In");
+            barrelInTween.DORestartById("Barrel_In");
         }
 
         private void OnDestroy()
@@ -459,21 +459,21 @@ namespace LorleVan
 
         private void WheelDownAnim()
         {
-            DOTweenAnimation hi = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_MoveDown");
-            hi.DORestartById("Elevator_MoveDown");
+            DOTweenAnimation wheelTween = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_MoveDown");
+            wheelTween.DORestartById("Elevator_MoveDown");
         }
 
         //轮子静止动画
         private void WheelStop()
         {
-            DOTweenAnimation hi = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_Stop");
-            hi.DORestartById("Elevator_Stop");
+            DOTweenAnimation wheelTween = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_Stop");
+            wheelTween.DORestartById("Elevator_Stop");
         }
 
         private void WheelUpAnim()
         {
-            DOTweenAnimation hi = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_MoveUp");
-            hi.DORestartById("Elevator_MoveUp");
+            DOTweenAnimation wheelTween = GetComponents<DOTweenAnimation>().FirstOrDefault(p => p.id == "Elevator_MoveUp");
+            wheelTween.DORestartById("Elevator_MoveUp");
         }
 
         //绳子停止滚动,电梯滚动除了电梯也会改变上下两座shader的属性
@@ -617,9 +617,9 @@ namespace LorleVan
             }
         }
 
-        private void SetDirection(ElevatorDirection dr)
+        private void SetDirection(ElevatorDirection direction)
         {
-            Direction = dr;
+            Direction = direction;
             if (Direction == ElevatorDirection.Down)
             {
                 DownMask.SetActive(false);

@@ -117,8 +117,8 @@ namespace LorleVan
                 int level = GameEntry.PersistentData.GetResturantLevel(0);
                 DRResturant resturant = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRow(level);
                 int needWaiter = resturant.ServiceNum;
-                int tag = 0;
-                int tagCnt = 10;
+                int waiterIndex = 0;
+                int shortestQueue = 10;
                 for (int i = 0; i < needWaiter; i++)
                 {
                     int cnt = 0;
@@ -126,60 +126,60 @@ namespace LorleVan
                     {
                         cnt = customerList[waiterList[i]].Count;
                     }
-                    if (cnt < tagCnt)
+                    if (cnt < shortestQueue)
                     {
-                        tag = i;
-                        tagCnt = cnt;
+                        waiterIndex = i;
+                        shortestQueue = cnt;
                     }
                 }
-                customer.SetWaiterIndex(tag);
+                customer.SetWaiterIndex(waiterIndex);
                 customer.BuyPointX = -0.7f;
-                List<Customer> customers = customerList[waiterList[tag]];
+                List<Customer> customers = customerList[waiterList[waiterIndex]];
                 customers.Add(customer);
                 // Queue slots are 1.08 apart from x = -0.7. For example, the third customer (Count
                 // 3) goes to -0.7 - 1.08 * 2 = -2.86.
                 customer.MoveToPosition(
-                    new Vector2(-0.7f - 1.08f * (customers.Count - 1), waiterList[tag].transform.position.y),
+                    new Vector2(-0.7f - 1.08f * (customers.Count - 1), waiterList[waiterIndex].transform.position.y),
                     customerMoveDuration);
             }
         }
 
         /// <summary>
         /// Moves min(remaining capacity, box price) from the box into the elevator over cnt frames,
-        /// where cnt is seconds at SuckSpeed times 30. For example, er = 900 at SuckSpeed 300 gives
-        /// cnt = 90 and 10 per frame. For er = 3 with cnt = 30, framen is 0 and frames is 10, so 1
-        /// moves at i = 10 and i = 20 and the last 1 moves after the loop.
+        /// where cnt is seconds at SuckSpeed times 30. For example, amount = 900 at SuckSpeed 300
+        /// gives cnt = 90 and 10 per frame. For amount = 3 with cnt = 30, perFrame is 0 and
+        /// frameStep is 10, so 1 moves at i = 10 and i = 20 and the last 1 moves after the loop.
         /// </summary>
         private IEnumerator SuckBoxCo()
         {
-            BigInteger er = 0;
+            BigInteger amount = 0;
             if (elevator.RemainingCapacity() > tagBox.TotalPrice)
             {
-                er = tagBox.TotalPrice;
+                amount = tagBox.TotalPrice;
             }
             else
             {
-                er = elevator.RemainingCapacity();
+                amount = elevator.RemainingCapacity();
             }
-            int cnt = (int)(er.DivideFloat(elevator.SuckSpeed) * 30);
+            int cnt = (int)(amount.DivideFloat(elevator.SuckSpeed) * 30);
             // At least one frame, so the divisions below never divide by zero.
             if (cnt == 0) cnt = 1;
-            BigInteger framen = er / cnt;
-            BigInteger rest = er % cnt;
-            int frames = 0;
-            if (framen == 0)
+            BigInteger perFrame = amount / cnt;
+            BigInteger rest = amount % cnt;
+            int frameStep = 0;
+            if (perFrame == 0)
             {
-                frames = cnt / int.Parse(er.ToString());
+                frameStep = cnt / int.Parse(amount.ToString());
             }
             BigInteger total = 0;
             for (int i = 0; i < cnt; i++)
             {
-                if (framen > 0)
+                if (perFrame > 0)
                 {
-                    elevator.Suck(framen);
-                    tagBox.SuckOut(framen);
+                    elevator.Suck(perFrame);
+                    tagBox.SuckOut(perFrame);
                 }
-                else if (i % frames == 0 && i > 0 && total < er)
+                else if (i % frameStep == 0 && i > 0 && total < amount)
                 {
                     total += 1;
                     elevator.Suck(1);
@@ -187,8 +187,8 @@ namespace LorleVan
                 }
                 yield return new WaitForEndOfFrame();
             }
-            // Adds what the per-frame steps left over, so exactly er leaves the box.
-            if (framen > 0)
+            // Adds what the per-frame steps left over, so exactly amount leaves the box.
+            if (perFrame > 0)
             {
                 if (rest > 0)
                 {
@@ -198,8 +198,8 @@ namespace LorleVan
             }
             else
             {
-                elevator.Suck(er - total);
-                tagBox.SuckOut(er - total);
+                elevator.Suck(amount - total);
+                tagBox.SuckOut(amount - total);
             }
             // preBox is set only after the barrel returns, so the box just emptied is not targeted
             // again on this upward pass. It is cleared at the bottom.
@@ -496,14 +496,14 @@ namespace LorleVan
             {
                 int sceneId = GameEntry.PersistentData.GetCurrentLevel();
                 // At least one customer row must have SceneId at or below the current scene,
-                // otherwise ll[randIndex] throws. Random.Range with int bounds excludes the upper
-                // bound.
-                List<DRCustomer> ll = GameEntry.DataTable.GetDataTable<DRCustomer>()
+                // otherwise customerRows[randIndex] throws. Random.Range with int bounds excludes the
+                // upper bound.
+                List<DRCustomer> customerRows = GameEntry.DataTable.GetDataTable<DRCustomer>()
                     .GetDataRows((DRCustomer p) => { return p.SceneId <= sceneId; }).ToList();
-                int randIndex = UnityEngine.Random.Range(0, ll.Count);
+                int randIndex = UnityEngine.Random.Range(0, customerRows.Count);
                 int serial = GameEntry.Entity.GenerateSerialId();
                 // The customer is attached to this entity, so OnAttached puts it into a queue.
-                GameEntry.Entity.ShowCustomer(new CustomerData(serial, ll[randIndex].Prefab, Id, false, ll[randIndex].Id));
+                GameEntry.Entity.ShowCustomer(new CustomerData(serial, customerRows[randIndex].Prefab, Id, false, customerRows[randIndex].Id));
             }
             else if(ie.EventType == BackgroundEventType.BLevelupFormClosed)
             {
@@ -620,16 +620,16 @@ namespace LorleVan
         {
             if (GameEntry.PersistentData.NoAdFlag()) return;
 
-            int temp = 3;
+            int minAdLevel = 3;
             DRParam param = GameEntry.DataTable.GetDataTable<DRParam>().GetDataRow((DRParam p) => { return p.Name == "Advertisement_level"; });
-            if (param != null) temp = int.Parse(param.Value);
-            if (GameEntry.PersistentData.GetPlayerLevel() <= temp) return;
+            if (param != null) minAdLevel = int.Parse(param.Value);
+            if (GameEntry.PersistentData.GetPlayerLevel() <= minAdLevel) return;
 
             NORTETECManager sdk = Global.SDKManager.GetComponent<NORTETECManager>();
-            bool sa = false;
+            bool adShown = false;
             if (isLevelup) {
                 sdk.ShowIntAd();
-                sa = true;
+                adShown = true;
                 Global.IntAdShowTime = System.DateTime.Now;
             }
             else {
@@ -637,12 +637,12 @@ namespace LorleVan
                 if (span.TotalSeconds > IntAdInterval)
                 {
                     sdk.ShowIntAd();
-                    sa = true;
+                    adShown = true;
                     Global.IntAdShowTime = System.DateTime.Now;
                 }
             }
 
-            if (sa)
+            if (adShown)
             {
                 // flag selects the reported source. Values outside 0–3 leave the previous label in
                 // place.

@@ -39,8 +39,8 @@ namespace LorleVan
             // message depends only on whether any task exists.
             var count = 0;
 
-            DRTask task11 = Global.GetCurrentTask(TaskType.PlayerLevelTask);
-            if (task11 != null)
+            DRTask playerLevelTask = Global.GetCurrentTask(TaskType.PlayerLevelTask);
+            if (playerLevelTask != null)
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
@@ -51,7 +51,7 @@ namespace LorleVan
                         }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
-                        item.SetData(task11);
+                        item.SetData(playerLevelTask);
                         Items.Add((int)TaskType.PlayerLevelTask, itemObj);
                     }
                 ), Items);
@@ -59,8 +59,8 @@ namespace LorleVan
                 count++;
             }
 
-            DRTask task22 = Global.GetCurrentTask(TaskType.FunctionLevelTask);
-            if (task22 != null)
+            DRTask functionLevelTask = Global.GetCurrentTask(TaskType.FunctionLevelTask);
+            if (functionLevelTask != null)
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
@@ -71,7 +71,7 @@ namespace LorleVan
                         }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
-                        item.SetData(task22);
+                        item.SetData(functionLevelTask);
                         Items.Add((int)TaskType.FunctionLevelTask, itemObj);
                     }
                 ), Items);
@@ -79,8 +79,8 @@ namespace LorleVan
                 count++;
             }
 
-            DRTask task33 = Global.GetCurrentTask(TaskType.BurgerLevelTask);
-            if (task33 != null)
+            DRTask burgerLevelTask = Global.GetCurrentTask(TaskType.BurgerLevelTask);
+            if (burgerLevelTask != null)
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
@@ -91,7 +91,7 @@ namespace LorleVan
                         }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
-                        item.SetData(task33);
+                        item.SetData(burgerLevelTask);
                         Items.Add((int)TaskType.BurgerLevelTask, itemObj);
                     }
                 ), Items);
@@ -99,8 +99,8 @@ namespace LorleVan
                 count++;
             }
 
-            DRTask task44 = Global.GetCurrentTask(TaskType.SpecialTask);
-            if (task44 != null)
+            DRTask specialTask = Global.GetCurrentTask(TaskType.SpecialTask);
+            if (specialTask != null)
             {
                 GameEntry.Resource.LoadAsset(AssetUtility.GetUIItemAssets("Item_Task"), new GameFramework.Resource.LoadAssetCallbacks(
                     (string assetName, object asset, float duration, object data) =>
@@ -111,7 +111,7 @@ namespace LorleVan
                         }
                         GameObject itemObj = GameObject.Instantiate((GameObject)asset, ScrollView.content);
                         TaskListItem item = itemObj.GetComponent<TaskListItem>();
-                        item.SetData(task44);
+                        item.SetData(specialTask);
                         Items.Add((int)TaskType.SpecialTask, itemObj);
                     }
                 ), Items);
@@ -159,15 +159,15 @@ namespace LorleVan
                 GameEntry.PersistentData.SetVipShownCount(0);
                 GameEntry.PersistentData.SetSuperBurgerShownCnt(0);
             }
-            var t1 = task.NextTask();
+            var nextTask = task.NextTask();
 
-            if (t1 != null)
+            if (nextTask != null)
             {
                 // The saved task id moves forward before the row is refreshed, so reopening the
                 // form shows the same next task.
-                GameEntry.PersistentData.SetCurrentTaskId(task.TaskType, t1.Id);
+                GameEntry.PersistentData.SetCurrentTaskId(task.TaskType, nextTask.Id);
 
-                listItem.SetData(t1);
+                listItem.SetData(nextTask);
             }
             else
             {
