@@ -182,8 +182,8 @@ namespace LorleVan
                 var sdkManager = Global.SDKManager.GetComponent<NORTETECManager>();
                 // Read before SetAdEarning so the status reports whether a boost was already
                 // running when this ad finished.
-                var useData = UnderEarning();
-                sdkManager.EarningAD.status = useData ? 1 : 0;
+                var boostWasActive = UnderEarning();
+                sdkManager.EarningAD.status = boostWasActive ? 1 : 0;
                 sdkManager.SendEvent(SDKStatisticsEventType.EarningAD);
                 // Passes the per-ad seconds and the cap; how they combine with an active boost is
                 // decided by the persistence layer.

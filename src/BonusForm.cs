@@ -67,12 +67,12 @@ namespace LorleVan
             TimesText.text = string.Format("x{0}", times);
 
             var level = GameEntry.PersistentData.GetPlayerLevel();
-            var drowd = GameEntry.DataTable.GetDataTable<DRPlayerLevel>().GetDataRow(level);
+            var drPlayerLevel = GameEntry.DataTable.GetDataTable<DRPlayerLevel>().GetDataRow(level);
             // With no row for the current level, bonus keeps its previous value and the coin text
             // is not updated.
-            if (drowd != null)
+            if (drPlayerLevel != null)
             {
-                bonus = drowd.Bonus;
+                bonus = drPlayerLevel.Bonus;
                 CoinText.text = bonus.CustomString();
             }
         }

@@ -214,13 +214,13 @@ namespace LorleVan
 
         public static float CustomerRatio()
         {
-            float upGrade = 5f;
+            float frequency = 5f;
             int Level = 0;
             if (Level == 0)
             {
                 DRParam dr = GameEntry.DataTable.GetDataTable<DRParam>()
                     .GetDataRow(p => p.Name == "Defalut_Customer_Frequency");
-                upGrade = float.Parse(dr.Value);
+                frequency = float.Parse(dr.Value);
             }
             else
             {
@@ -229,11 +229,11 @@ namespace LorleVan
                     p => p.SceneId == sceneId && p.Level == Level);
                 if (DRCustomerUpgrade != null)
                 {
-                    upGrade = DRCustomerUpgrade.IdleCustomerFactor;
+                    frequency = DRCustomerUpgrade.IdleCustomerFactor;
                 }
             }
 
-            return upGrade;
+            return frequency;
         }
 
         public static int MaxCustomerNumber()

@@ -66,7 +66,7 @@ namespace LorleVan
         /// <summary>
         /// 获取上一个场景信息
         /// </summary>
-        public DRScene PreviousSceneId()
+        public DRScene PreviousScene()
         {
             // Sorts the whole table on every call and returns null for the lowest Id. Ids need not
             // be consecutive: with ids 1, 2 and 5, the scene before 5 is 2.
@@ -78,7 +78,7 @@ namespace LorleVan
         /// <summary>
         /// 获取下一个场景信息
         /// </summary>
-        public DRScene NextSceneId()
+        public DRScene NextScene()
         {
             // Returns null for the highest Id. With ids 1, 2 and 5, the scene after 2 is 5.
             return GameEntry.DataTable.GetDataTable<DRScene>().GetAllDataRows()

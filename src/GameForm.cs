@@ -347,11 +347,11 @@ namespace LorleVan
 
             int level = GameEntry.PersistentData.GetPlayerLevel();
             // The target for reaching the next level is stored on the row for level + 1.
-            DRPlayerLevel framPlayerLevel = GameEntry.DataTable.GetDataTable<DRPlayerLevel>().GetDataRow(level + 1);
-            if (framPlayerLevel != null)
+            DRPlayerLevel nextPlayerLevel = GameEntry.DataTable.GetDataTable<DRPlayerLevel>().GetDataRow(level + 1);
+            if (nextPlayerLevel != null)
             {
                 // Reaching the target swaps the slider for the level-up button.
-                if (score >= framPlayerLevel.Target)
+                if (score >= nextPlayerLevel.Target)
                 {
                     StartCoroutine(SetLevelSliderValue(1f, .2f));
                     LevelSlider.gameObject.SetActive(false);
@@ -365,7 +365,7 @@ namespace LorleVan
                     }
                     else
                     {
-                        float v = score.DivideFloatLessOne(framPlayerLevel.Target);
+                        float v = score.DivideFloatLessOne(nextPlayerLevel.Target);
                         StartCoroutine(SetLevelSliderValue(v, .2f));
                     }
                 }

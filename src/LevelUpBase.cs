@@ -712,8 +712,8 @@ namespace LorleVan
                             minLevel = prev.Level;
                         }
 
-                        var elevators = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == Resturant.SceneId  && p.Level <= nextBoots.Level && p.Level > minLevel);
-                        var total = elevators.Count();
+                        var resturants = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == Resturant.SceneId  && p.Level <= nextBoots.Level && p.Level > minLevel);
+                        var total = resturants.Count();
                         rate = (float)(Resturant.Level - minLevel) / ((float)total);
                     }
 
@@ -773,7 +773,7 @@ namespace LorleVan
                     // The Max walk takes this venue's rows in table order, as the cost sum below does.
                     var bs = dt.GetDataRows(p => p.BurgerType == Burger.BurgerType && p.SceneId == Burger.SceneId && p.Level > Burger.Level );
                     BigInteger price = 0;
-                    int index1 = 0;
+                    int affordableLevels = 0;
                     for (int i = 0; i < bs.Length; i++)
                     {
                         price += bs[i].UpgradeCost;
@@ -781,16 +781,16 @@ namespace LorleVan
                         {
                             break;
                         }
-                        index1 = i + 1;
+                        affordableLevels = i + 1;
                     }
-                    upLevel = index1;
+                    upLevel = affordableLevels;
                 }
                 else if (mElevator != null)
                 {
                     var dt = GameEntry.DataTable.GetDataTable<DRElevator>();
                     var es = dt.GetDataRows(p => p.SceneId == mElevator.SceneId && p.Level > mElevator.Level );
                     BigInteger price = 0;
-                    int index1 = 0;
+                    int affordableLevels = 0;
                     for (int i = 0; i < es.Length; i++)
                     {
                         price += es[i].Price;
@@ -798,26 +798,26 @@ namespace LorleVan
                         {
                             break;
                         }
-                        index1 = i + 1;
+                        affordableLevels = i + 1;
                     }
-                    upLevel = index1;
+                    upLevel = affordableLevels;
                 }
                 else if (Resturant != null)
                 {
                     var dt = GameEntry.DataTable.GetDataTable<DRResturant>();
-                    var es = dt.GetDataRows(p => p.SceneId == Resturant.SceneId  && p.Level > Resturant.Level );
+                    var rs = dt.GetDataRows(p => p.SceneId == Resturant.SceneId  && p.Level > Resturant.Level );
                     BigInteger price = 0;
-                    int index1 = 0;
-                    for (int i = 0; i < es.Length; i++)
+                    int affordableLevels = 0;
+                    for (int i = 0; i < rs.Length; i++)
                     {
-                        price += es[i].Price;
+                        price += rs[i].Price;
                         if (price > coins)
                         {
                             break;
                         }
-                        index1 = i + 1;
+                        affordableLevels = i + 1;
                     }
-                    upLevel = index1;
+                    upLevel = affordableLevels;
                 }
 
 
@@ -857,16 +857,16 @@ namespace LorleVan
                 }
                 else if (mElevator != null)
                 {
-                    var burgers = GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == mElevator.SceneId && p.Level > mElevator.Level && p.Level <= mElevator.Level + dis);
-                    foreach (var item in burgers)
+                    var elevators = GameEntry.DataTable.GetDataTable<DRElevator>().GetDataRows(p => p.SceneId == mElevator.SceneId && p.Level > mElevator.Level && p.Level <= mElevator.Level + dis);
+                    foreach (var item in elevators)
                     {
                         cost += item.Price;
                     }
                 }
                 else if (Resturant != null)
                 {
-                    var burgers = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == Resturant.SceneId && p.Level > Resturant.Level && p.Level <= Resturant.Level + dis);
-                    foreach (var item in burgers)
+                    var resturants = GameEntry.DataTable.GetDataTable<DRResturant>().GetDataRows(p => p.SceneId == Resturant.SceneId && p.Level > Resturant.Level && p.Level <= Resturant.Level + dis);
+                    foreach (var item in resturants)
                     {
                         cost += item.Price;
                     }

@@ -115,9 +115,9 @@ namespace LorleVan
             {
                 time += Time.deltaTime;
                 // Progress is cut to whole percent so BigInteger math can be used; with reward 250
-                // and time at half the duration, lerp is 50 and 125 is shown.
-                int lerp = (int)(Mathf.Lerp(0, 1, time / duration) * 100);
-                var curr = reward * lerp / 100;
+                // and time at half the duration, percent is 50 and 125 is shown.
+                int percent = (int)(Mathf.Lerp(0, 1, time / duration) * 100);
+                var curr = reward * percent / 100;
                 RewardText.text = curr.CustomString();
                 yield return new WaitForEndOfFrame();
             }
@@ -194,17 +194,17 @@ namespace LorleVan
                 closing = true;
                 // Defaults to 3 when the table has no Advertisement_LevelUp row; int.Parse throws
                 // if the value is not an integer.
-                var time = 3;
+                var multiplier = 3;
                 var param = GameEntry.DataTable.GetDataTable<DRParam>().GetDataRow(p => p.Name == "Advertisement_LevelUp");
                 if (param != null)
                 {
-                    time = int.Parse(param.Value);
+                    multiplier = int.Parse(param.Value);
                 }
                 BigInteger coinCount = GameEntry.PersistentData.GetCoinCount();
                 PlaySound((int)SoundId.GetCoin);
-                // The reward multiplied by time replaces the base reward; the two are not added
+                // The reward times the multiplier replaces the base reward; the two are not added
                 // together.
-                GameEntry.PersistentData.SetCoinCount(reward * time + coinCount);
+                GameEntry.PersistentData.SetCoinCount(reward * multiplier + coinCount);
                 SendEvent(true);
                 AnimationClose();
             }

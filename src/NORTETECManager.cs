@@ -233,7 +233,7 @@ namespace LorleVan
             GameEntry.Base.ResumeGame();
         }
 
-        public void SetupFreePushTask(long t)
+        public void SetupFreePushTask(long interval)
         {
             int playerLevel = GameEntry.PersistentData.GetPlayerLevel();
             if (playerLevel <= 3)
@@ -243,7 +243,7 @@ namespace LorleVan
             var obj = GetJavaObject();
             if (obj != null)
             {
-                obj.Call("SetupFreePushTask", new object[] { t.ToString() });
+                obj.Call("SetupFreePushTask", new object[] { interval.ToString() });
             }
         }
 
@@ -259,11 +259,11 @@ namespace LorleVan
 
         private string JoinPushMessageText()
         {
-            string a = LocalizeFormatHelper.GetLocalizedString("Push_FreeGems");
-            string b = LocalizeFormatHelper.GetLocalizedString("Push_2Hours");
-            string c = LocalizeFormatHelper.GetLocalizedString("Push_24Hours");
-            string d = LocalizeFormatHelper.GetLocalizedString("Push_48Hours");
-            return string.Format("{0}||{1}||{2}||{3}", a, b, c, d);
+            string freeGems = LocalizeFormatHelper.GetLocalizedString("Push_FreeGems");
+            string twoHours = LocalizeFormatHelper.GetLocalizedString("Push_2Hours");
+            string oneDay = LocalizeFormatHelper.GetLocalizedString("Push_24Hours");
+            string twoDays = LocalizeFormatHelper.GetLocalizedString("Push_48Hours");
+            return string.Format("{0}||{1}||{2}||{3}", freeGems, twoHours, oneDay, twoDays);
         }
 
         public Pair<string, string> GetWorkStationUnlockParams()

@@ -83,10 +83,10 @@ namespace LorleVan
             // Defaults to 3 when the table has no Advertisement_Offline row; the same value is
             // shown on the ad button and used in AdEvent.
             times = 3;
-            var paramt = GameEntry.DataTable.GetDataTable<DRParam>().GetDataRow(p => p.Name == "Advertisement_Offline");
-            if (paramt != null)
+            var paramRow = GameEntry.DataTable.GetDataTable<DRParam>().GetDataRow(p => p.Name == "Advertisement_Offline");
+            if (paramRow != null)
             {
-                times = int.Parse(paramt.Value);
+                times = int.Parse(paramRow.Value);
             }
             TimesText.text = string.Format("x{0}", times);
         }
@@ -98,10 +98,10 @@ namespace LorleVan
             while (time < duration)
             {
                 time += Time.deltaTime;
-                int lerp = (int)(Mathf.Lerp(0, 1, time / duration) * 100);
+                int percent = (int)(Mathf.Lerp(0, 1, time / duration) * 100);
                 // Whole-percent progress in BigInteger; with coins 1000 at 37 percent, 370 is
                 // shown.
-                var curr = coins * lerp / 100;
+                var curr = coins * percent / 100;
                 RewardText.text = curr.CustomString();
                 yield return new WaitForEndOfFrame();
             }

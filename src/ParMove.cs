@@ -78,10 +78,10 @@ public class ParMove : MonoBehaviour {
 
 	public void SetTarget(RectTransform transform) {
 		target = transform.position;
-		var shape = par.main;
+		var main = par.main;
 		// World simulation keeps particle positions in the same space as target, which is a world
 		// position.
-		shape.simulationSpace = ParticleSystemSimulationSpace.World;
+		main.simulationSpace = ParticleSystemSimulationSpace.World;
 	}
 
 	public void Play(RectTransform transform) {

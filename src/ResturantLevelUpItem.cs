@@ -119,21 +119,21 @@ namespace LorleVan
                     WaiterNumBootsText.gameObject.SetActive(true);
                 }
 
-                var boots = res.NextMoveSpeedBoots();
+                var moveSpeedBoots = res.NextMoveSpeedBoots();
                 // If there is no next boost level, the boots label is hidden.
-                if (boots != null)
+                if (moveSpeedBoots != null)
                 {
-                    MoveSpeedBootsText.text = string.Format("Lv.{0}", boots.Level);
+                    MoveSpeedBootsText.text = string.Format("Lv.{0}", moveSpeedBoots.Level);
                 }
                 else
                 {
                     MoveSpeedBootsText.gameObject.SetActive(false);
                 }
 
-                var boots2 = res.NextServiceNumBoots();
-                if (boots2 != null)
+                var serviceNumBoots = res.NextServiceNumBoots();
+                if (serviceNumBoots != null)
                 {
-                    WaiterNumBootsText.text = string.Format("Lv.{0}", boots2.Level);
+                    WaiterNumBootsText.text = string.Format("Lv.{0}", serviceNumBoots.Level);
                 }
                 else
                 {

@@ -81,14 +81,14 @@ namespace LorleVan
           
           SubmitButton.onClick.RemoveAllListeners();
           SubmitButton.onClick.AddListener(() => {
-              var hb = Global.SDKManager.GetComponent<NORTETECManager>();
+              var manager = Global.SDKManager.GetComponent<NORTETECManager>();
               // Second guard besides the disabled button: with no star picked the click does
               // nothing and the form stays open.
               if (mScore < 1)
               {
                   return;
                }
-              hb.SubmitScore(mScore);
+              manager.SubmitScore(mScore);
               GameEntry.PersistentData.SetReviewFlag(true);
               AnimateClose();
           });

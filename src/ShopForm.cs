@@ -917,17 +917,17 @@ namespace LorleVan
         private void InitEarningPanel()
         {
             ObjectPair adEarning = GameEntry.PersistentData.GetAdEarning();
-            bool flag = false;
+            bool adEarningRunning = false;
             if (adEarning != null)
             {
                 DateTime takenTime = (DateTime)adEarning.Second;
-                int multiple = (int)adEarning.First;
-                if ((DateTime.Now - takenTime).TotalSeconds < multiple)
+                int duration = (int)adEarning.First;
+                if ((DateTime.Now - takenTime).TotalSeconds < duration)
                 {
-                    flag = true;
+                    adEarningRunning = true;
                 }
             }
-            if (flag)
+            if (adEarningRunning)
             {
                 EarningButton1.transform.parent.gameObject.SetActive(false);
             }
@@ -1046,11 +1046,11 @@ namespace LorleVan
         private void UpdateEarningPanel()
         {
             ObjectPair earningData = GameEntry.PersistentData.GetEarningData();
-            bool flag = false;
+            bool noEarningRunning = false;
             int id = 0;
             if (earningData == null)
             {
-                flag = true;
+                noEarningRunning = true;
             }
             else
             {
@@ -1059,10 +1059,10 @@ namespace LorleVan
                 DREarning dr = GameEntry.DataTable.GetDataTable<DREarning>().GetDataRow(id);
                 if ((DateTime.Now - takenTime).TotalMinutes > dr.Time)
                 {
-                    flag = true;
+                    noEarningRunning = true;
                 }
             }
-            if (flag)
+            if (noEarningRunning)
             {
                 ImgDisableMask1.gameObject.SetActive(false);
                 ImgDisableMask2.gameObject.SetActive(false);

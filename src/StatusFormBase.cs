@@ -155,21 +155,21 @@ namespace LorleVan
             DiamondText.text = (orgDiamond + diff).ToString();
         }
 
-        protected void SetDiamondEffectPosition(Transform transform, RectTransform tt)
+        protected void SetDiamondEffectPosition(Transform transform, RectTransform targetTransform)
         {
             if (diamondEffect != null)
             {
                 diamondEffect.transform.position = transform.position;
-                tagTransform = tt;
+                tagTransform = targetTransform;
             }
         }
 
-        protected void SetCoinEffectPosition(Transform transform, RectTransform tt)
+        protected void SetCoinEffectPosition(Transform transform, RectTransform targetTransform)
         {
             if (coinEffect != null)
             {
                 coinEffect.transform.position = transform.position;
-                tagTransform = tt;
+                tagTransform = targetTransform;
             }
         }
         /// <summary>
@@ -243,11 +243,11 @@ namespace LorleVan
                     ratio = Mathf.Lerp(1, 0, 1 - time / duration);
                 }
 
-                int tempV = (int)(ratio * 100);
+                int percent = (int)(ratio * 100);
 
                 // Multiplying before dividing keeps precision, e.g. diff 250 at 37% shows 250 * 37
                 // / 100 = 92.
-                BigInteger curIncr = diff * tempV / 100;
+                BigInteger curIncr = diff * percent / 100;
 
                 CoinText.text = (orgCoin + curIncr).CustomString();
 

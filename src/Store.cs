@@ -336,8 +336,8 @@ namespace LorleVan
                 }
                 else
                 {
-                    var t1 = this.canvas2.GetComponentInChildren<Text>();
-                    t1.text = string.Format("{0}", this.CustomerCount);
+                    var countText = this.canvas2.GetComponentInChildren<Text>();
+                    countText.text = string.Format("{0}", this.CustomerCount);
                 }
             }
         }
@@ -382,8 +382,8 @@ namespace LorleVan
                 {
                     this.canvas2.gameObject.SetActive(true);
                 }
-                var t1 = this.canvas2.GetComponentInChildren<Text>();
-                t1.text = string.Format("{0}", this.CustomerCount);
+                var countText = this.canvas2.GetComponentInChildren<Text>();
+                countText.text = string.Format("{0}", this.CustomerCount);
             }
         }
 
